@@ -10,7 +10,6 @@ namespace TORTEZA.MsgEngine
     using TORTEZA.MailExaminerCommon;
     using TORTEZA.MessagingHelper;
     using TORTEZA.SysReader2Helper;
-    using TORTEZA.SysMessagingItems.ConfigFile;
 
     internal partial class MSGReader : IReader2, Reader.IReader
     {

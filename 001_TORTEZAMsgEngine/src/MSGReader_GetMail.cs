@@ -10,9 +10,7 @@ using System.Windows.Forms;
 using System.IO;
 
 using TORTEZA.Reader.Reader2;
-using TORTEZA.Reader.Reader2.Helper;
 using TORTEZA.SysMessagingItems;
-using TORTEZA.SysMessagingItems.Helper;
 using TORTEZA.MailExaminerCommon;
 using Logger;
 using Aspose.Email.Mapi;
@@ -354,7 +352,7 @@ namespace TORTEZA.MsgEngine
                             else
                             {
                                 objAttachment.Attachment_ID = new AttachmentID(m_readerId.ToString(), m_Mailbox.m_objMailboxID.m_strMailboxID,
-                                                                                p_MailObj.m_objMailID.m_objFolderID.m_strFolderID, mailObj.m_objMail_ID.m_strMailID,
+                                                                                p_MailObj.m_objMailID.m_objFolderID.m_strFolderID, mailObj.m_objMailID.m_strMailID,
                                                                                 attachmentCount.ToString());
                             }
                             objAttachment.Attachment_ID.m_objItemType = IPMClassType.IPM__MICROSOFT_FORMS;
@@ -428,7 +426,7 @@ namespace TORTEZA.MsgEngine
                             else
                             {
                                 objAttachment.Attachment_ID = new AttachmentID(m_readerId.ToString(), m_Mailbox.m_objMailboxID.m_strMailboxID,
-                                                                                p_MailObj.m_objMailID.m_objFolderID.m_strFolderID, mailObj.m_objMail_ID.m_strMailID,
+                                                                                p_MailObj.m_objMailID.m_objFolderID.m_strFolderID, mailObj.m_objMailID.m_strMailID,
                                                                                 attachmentCount.ToString());
                             }
                             objAttachment.Attachment_ID.m_objItemType = IPMClassType.IPM__MICROSOFT_FORMS;
@@ -551,7 +549,7 @@ namespace TORTEZA.MsgEngine
                             else
                             {
                                 objAttachment.Attachment_ID = new AttachmentID(m_readerId.ToString(), m_Mailbox.m_objMailboxID.m_strMailboxID,
-                                                                                p_MailObj.m_objMailID.m_objFolderID.m_strFolderID, mailObj.m_objMail_ID.m_strMailID,
+                                                                                p_MailObj.m_objMailID.m_objFolderID.m_strFolderID, mailObj.m_objMailID.m_strMailID,
                                                                                 attachmentCount.ToString());
                             }
                             objAttachment.Attachment_ID.m_objItemType = IPMClassType.IPM__MICROSOFT_FORMS;

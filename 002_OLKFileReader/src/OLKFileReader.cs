@@ -1,5 +1,4 @@
 using System;
-using Reader;
 using log4net;
 using System.Xml.XPath;
 
@@ -66,12 +65,13 @@ namespace OLKFileReader
     }
 
     /// <summary>
-    /// DataType and Indentifier each hold one byte (0–255).
+    /// DataType and Indentifier hold one byte in OLK14 records; the OLK15 code fills them from
+    /// short and int values, so both are int.
     /// </summary>
     struct RecordInfo
     {
-        public byte DataType;
-        public byte Indentifier;
+        public int DataType;
+        public int Indentifier;
         public int Size;
     }
 

@@ -86,10 +86,10 @@ namespace OLKFileReader
                         // loop, pass the check above and be raised too.
                         this.lstraisedFolders.Add(folderObj.FolderId);
                         // Folders are still stored and given paths when no handler is attached to
-                        // t; only the notification is skipped.
-                        if ((t) != null)
+                        // eGetFolder; only the notification is skipped.
+                        if ((eGetFolder) != null)
                         {
-                            t(objFolderInfo);
+                            eGetFolder(objFolderInfo);
                         }
                     }
                     else

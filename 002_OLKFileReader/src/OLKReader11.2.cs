@@ -6,10 +6,7 @@ using System.Collections.Generic;
 using TORTEZA.Reader;
 using TORTEZA.Reader.Reader2;
 using TORTEZA.MailExaminerCommon;
-using TORTEZA.OutlookFileAccess;
 using System.Data;
-using TORTEZA.FolderParserInterface;
-using TORTEZAUtilityFunctions;
 using TORTEZA.SysMessagingItems;
 using TORTEZA.SysReader2Helper;
 using System.Diagnostics;
@@ -28,7 +25,6 @@ namespace OLKFileReader
         {
             // The path stored here is replaced below by the Data Records root or by the file's own
             // folder, and AdvanceScan then scans from that value.
-            m_strSrcFilePath = "C:\\Users\\jdoe\\Desktop\\Samples\\abcdertyy\\Data Records\\Messages\\0T\\0B\\0M\\0K\\x00_160.olk14Message";
             string AdvanceParentScanStrFilePath = m_strSrcFilePath;
             try
             {

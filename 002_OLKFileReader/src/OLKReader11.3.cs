@@ -25,7 +25,7 @@ namespace OLKFileReader
             bool retVal = false;
             try
             {
-                sysTasksItem.Task_ID.m_objFolderID.m_FolderType = FolderType.Tasks;
+                sysTasksItem.Task_ID.m_objFolderID.m_FolderType = (int)FolderType.Tasks;
 
                 if (m_objHshTable.ContainsKey(objTask.ParentId))
                 {
@@ -61,14 +61,14 @@ namespace OLKFileReader
                     f_objFolder.FolderItemCount = 1;
                     f_objFolder.m_folderPath = "\\" + m_strMailBoxName + f_objFolder.m_folderPath + "\\";
                     m_objOlkFolders[f_objFolder.m_objFolderID.m_strFolderID] = f_objFolder;
-                    if (t != null)
+                    if (eGetFolder != null)
                     {
-                        t(f_objFolder);
+                        eGetFolder(f_objFolder);
                     }
                 }
-                if (ac != null)
+                if (eventTaskFound != null)
                 {
-                    ac(sysTasksItem);
+                    eventTaskFound(sysTasksItem);
                 }
                 retVal = true;
             }
@@ -758,7 +758,7 @@ namespace OLKFileReader
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private bool ProcessSingleNote(ref NotesItem objNote, UInt32 p_NoteCount, GetParams p_objGetParams)
+        private bool ProcessSingleNote(ref NotesItem objNote, UInt32 p_NoteCount, GetParams p_objGetParams = null)
         {
             bool retVal = false;
             Dictionary<Object, String> tmp_Dictionary = null;
@@ -826,7 +826,7 @@ namespace OLKFileReader
             bool retVal = false;
             try
             {
-                sysNotesItem.Note_ID.m_objFolderID.m_FolderType = FolderType.Notes;
+                sysNotesItem.Note_ID.m_objFolderID.m_FolderType = (int)FolderType.Notes;
 
                 // A known parent only has its item count increased. An unknown parent gets a
                 // recovered folder built under the mailbox root, so orphaned notes still appear in
@@ -875,14 +875,14 @@ namespace OLKFileReader
                     m_objOlkFolders[f_objFolder.m_objFolderID.m_strFolderID] = f_objFolder;
                     // The folder-found callback fires before the item callback, so listeners see
                     // the folder before any item that belongs to it.
-                    if (t != null)
+                    if (eGetFolder != null)
                     {
-                        t(f_objFolder);
+                        eGetFolder(f_objFolder);
                     }
                 }
-                if (ab != null)
+                if (eventNoteFound != null)
                 {
-                    ab(sysNotesItem);
+                    eventNoteFound(sysNotesItem);
                 }
                 retVal = true;
             }
@@ -928,17 +928,17 @@ namespace OLKFileReader
                 // body is tried, and plain text is the last fallback.
                 if (!string.IsNullOrEmpty(objNote.HtmlBody) && true == (objNote.HtmlBody.ToUpper().Contains("HTML") || objNote.HtmlBody.ToUpper().Contains("</FONT>") || objNote.HtmlBody.ToUpper().Contains("</DIV>") || objNote.HtmlBody.ToUpper().Contains("</SPAN>")))
                 {
-                    sysNotesItem.BodyFormat = BodyFormat.HTML;
+                    sysNotesItem.BodyFormat = (int)BodyFormat.HTML;
                     sysNotesItem.HTMLBody = objNote.HtmlBody;
                 }
                 else if (!string.IsNullOrEmpty(objNote.RtfBody) && objNote.RtfBody.ToUpper().Contains("{\\RTF"))
                 {
-                    sysNotesItem.BodyFormat = BodyFormat.RTF;
+                    sysNotesItem.BodyFormat = (int)BodyFormat.RTF;
                     sysNotesItem.RTFBody = objNote.RtfBody;
                 }
                 else
                 {
-                    sysNotesItem.BodyFormat = BodyFormat.Text;
+                    sysNotesItem.BodyFormat = (int)BodyFormat.Text;
                     sysNotesItem.Body = objNote.TextBody;
                 }
             }

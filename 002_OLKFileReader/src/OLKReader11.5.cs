@@ -12,8 +12,6 @@ using System.Data;
 using System.Runtime.CompilerServices;
 using TORTEZA.MessagingHelper;
 using TORTEZA.SysReader2Helper;
-using TORTEZA.TimeZoneConvertor;
-using MailExaminerCommon; 
 
 namespace OLKFileReader
 {
@@ -568,16 +566,16 @@ namespace OLKFileReader
                     switch (objEvent.Status)
                     {
                         case "0":
-                            sysAppointmentItem.BusyStatus = OlBusyStatus.olBusy;
+                            sysAppointmentItem.BusyStatus = (int)OlBusyStatus.olBusy;
                             break;
                         case "1":
-                            sysAppointmentItem.BusyStatus = OlBusyStatus.olFree;
+                            sysAppointmentItem.BusyStatus = (int)OlBusyStatus.olFree;
                             break;
                         case "2":
-                            sysAppointmentItem.BusyStatus = OlBusyStatus.olTentative;
+                            sysAppointmentItem.BusyStatus = (int)OlBusyStatus.olTentative;
                             break;
                         case "3":
-                            sysAppointmentItem.BusyStatus = OlBusyStatus.olOutOfOffice;
+                            sysAppointmentItem.BusyStatus = (int)OlBusyStatus.olOutOfOffice;
                             break;
                         default:
                             break;
@@ -607,20 +605,20 @@ namespace OLKFileReader
                 // as rich text. Only empty or unmatched bodies become plain text.
                 if (!string.IsNullOrEmpty(objEvent.Body) && objEvent.Body.ToUpper().Contains(@"{\RTF"))
                 {
-                    sysAppointmentItem.BodyFormat = OlBodyFormat.olFormatRichText;
+                    sysAppointmentItem.BodyFormat = (int)OlBodyFormat.olFormatRichText;
                     sysAppointmentItem.RTFBody = objEvent.Body;
                 }
                 else if (!string.IsNullOrEmpty(objEvent.Body)
                     && (objEvent.Body.ToUpper().Contains(@"HTML") || objEvent.Body.ToUpper().Contains(@"</FONT>")
                     || objEvent.Body.ToUpper().Contains(@"</DIV>") || objEvent.Body.ToUpper().Contains(@"</SPAN>")))
                 {
-                    sysAppointmentItem.BodyFormat = OlBodyFormat.olFormatHTML;
+                    sysAppointmentItem.BodyFormat = (int)OlBodyFormat.olFormatHTML;
                     sysAppointmentItem.HTMLBody = objEvent.Body;
 
                 }
                 else
                 {
-                    sysAppointmentItem.BodyFormat = OlBodyFormat.olFormatPlain;
+                    sysAppointmentItem.BodyFormat = (int)OlBodyFormat.olFormatPlain;
                     sysAppointmentItem.Body = objEvent.Body;
                 }
 
@@ -814,7 +812,7 @@ namespace OLKFileReader
                 {
                     // Only a "true" value marks the event as organized. Other values leave the
                     // response status unchanged.
-                    sysAppointmentItem.ResponseStatus = OlResponseStatus.olResponseOrganized;
+                    sysAppointmentItem.ResponseStatus = (int)OlResponseStatus.olResponseOrganized;
                 }
                 #endregion
 
@@ -1171,13 +1169,13 @@ namespace OLKFileReader
                     {
                         // The embedded mail is written to a uniquely named temporary .eml so it
                         // can be parsed from a file path. The file is deleted afterwards whether
-                        // or not parsing produced a MailStructure.
+                        // or not parsing produced a Mail.
                         strOutputFilePath = m_strDestFolderPath + Path.DirectorySeparatorChar + Guid.NewGuid() + ".eml";
                         File.WriteAllBytes(strOutputFilePath, objAttachment.AsArray);
                         MailManipulator objManipulator = new MailManipulator();
 
                         objManipulator.MailHeaderPropertiesMappingUsingChilkat(strOutputFilePath, m_strDestFolderPath, m_strDestFolderPath);
-                        if (objManipulator.m_objMail is MailStructure)
+                        if (objManipulator.m_objMail is Mail)
                         {
                             objAttachment.EmbeddedMessage = objManipulator.m_objMail;
                         }

@@ -22,7 +22,7 @@ namespace OLKFileReader
         /// This method gets log all the contact information in to the contact class object.
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private bool ProcessSingleContact(ref ContactsItem objContact, uint p_EventCount, TORTEZA.MailExaminerCommon.GetParams p_objGetParams)
+        private bool ProcessSingleContact(ref ContactsItem objContact, uint p_EventCount, TORTEZA.MailExaminerCommon.GetParams p_objGetParams = null)
         {
             // Returns true only when the contact was mapped, passed any active filter and was
             // announced. Every failure is logged and gives false.
@@ -106,7 +106,7 @@ namespace OLKFileReader
             try
             {
                 // The folder type is forced to CONTACT here, whatever the ID was built with.
-                sysContactsItem.Contact_ID.m_objFolderID.m_FolderType = TORTEZA.SysMessagingItems.FolderType.CONTACT;
+                sysContactsItem.Contact_ID.m_objFolderID.m_FolderType = (int)TORTEZA.SysMessagingItems.FolderType.CONTACT;
                 if (m_objHshTable.ContainsKey(objContact.ParentId))
                 {
                     sysContactsItem.FoldePath = @"\" + m_strMailBoxName + getFolderPath(ref m_objHshTable, objContact.ParentId) + @"\";
@@ -151,14 +151,14 @@ namespace OLKFileReader
                     m_objOlkFolders[objOlkFolder.m_objFolderID.m_strFolderID] = objOlkFolder;
                     // The folder is announced through t before the item is announced through y, so
                     // listeners learn of a folder before its first item.
-                    if (t != null)
+                    if (eGetFolder != null)
                     {
-                        t(objOlkFolder);
+                        eGetFolder(objOlkFolder);
                     }
                 }
-                if (y != null)
+                if (eventContactFound != null)
                 {
-                    y(sysContactsItem);
+                    eventContactFound(sysContactsItem);
                 }
                 blResult = true;
             }
@@ -534,7 +534,7 @@ namespace OLKFileReader
         /// This method gets log all the Calender information in to the Calender class object.
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private bool ProcessSingleCalender(ref CalItem objEvent, uint p_EventCount, TORTEZA.MailExaminerCommon.GetParams p_objGetParams)
+        private bool ProcessSingleCalender(ref CalItem objEvent, uint p_EventCount, TORTEZA.MailExaminerCommon.GetParams p_objGetParams = null)
         {
             // Builds an appointment item from objEvent, records it for the folder while scanning,
             // applies the optional filter and announces it. Returns false on any exception.
@@ -656,14 +656,14 @@ namespace OLKFileReader
                     objOlkFolder.m_folderPath = @"\" + m_strMailBoxName + objOlkFolder.m_folderPath + @"\";
                     m_objOlkFolders[objOlkFolder.m_objFolderID.m_strFolderID] = objOlkFolder;
                     // The folder is announced before the item is announced through x.
-                    if (t != null)
+                    if (eGetFolder != null)
                     {
-                        t(objOlkFolder);
+                        eGetFolder(objOlkFolder);
                     }
                 }
-                if (x != null)
+                if (eventCalendarFound != null)
                 {
-                    x(p_sysAppointmentItem);
+                    eventCalendarFound(p_sysAppointmentItem);
                 }
                 blResult = true;
             }

@@ -6,16 +6,11 @@ using TORTEZA.Reader.Reader2;
 using log4net;
 using System.Collections;
 using TORTEZA.SysMessagingItems;
-using ChilkatReader;
 using Attachment = TORTEZA.SysMessagingItems.Attachment;
-using Item = TORTEZA.Reader.Reader2.Item;
-using Contact = TORTEZA.SysMessagingItems.Contact;
-using TORTEZA.MailExaminerCommon.DataTypes;
 using System.Diagnostics;
 using System.Runtime.CompilerServices;
 using System.Text;
 using Exception = System.Exception;
-using MailPriority = TORTEZA.SysMessagingItems.MailPriority;
 using OLKFileReader;
 namespace OLKFileReader
 {

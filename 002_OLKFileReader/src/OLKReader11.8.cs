@@ -237,7 +237,7 @@ namespace OLKFileReader
                         case 0x06:
                             p_strCategories += Categories.Family; break;
                         case 0x0B:
-                            p_strCategories += Categories.Category_Quadatra; break;
+                            p_strCategories += Categories.Category_Amrila; break;
                         case 0x0C:
                             p_strCategories += Categories.Archive_CMW; break;
                         case 0x15:
@@ -526,9 +526,9 @@ namespace OLKFileReader
             {
                 // The percentage is stored even when no callback is attached, so later calls
                 // report only values above the last one stored.
-                if (w != null)
+                if (eGetPercentage != null)
                 {
-                    w(Convert.ToInt32(iPercentage));
+                    eGetPercentage(Convert.ToInt32(iPercentage));
                 }
                 m_PreviousPercent = iPercentage;
             }
@@ -801,7 +801,7 @@ namespace OLKFileReader
         /// <param name="p_objGetParams">Optional filter parameters</param>
         /// <returns>True if the mail was processed successfully</returns>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private bool ProcessSingleMail(ref EmailItem f_objEmailItem, UInt32 p_msgCount, GetParams p_objGetParams)
+        private bool ProcessSingleMail(ref EmailItem f_objEmailItem, UInt32 p_msgCount, GetParams p_objGetParams = null)
         {
             bool p_blResult = false;
             Dictionary<object, string> p_dicMailIDFilePath = null;
@@ -891,7 +891,7 @@ namespace OLKFileReader
             try
             {
                 // The folder type is forced to Email whatever the mail ID held before.
-                sysEmail.m_objMail_ID.m_objFolderID.m_FolderType = (int)FolderType.Email;
+                sysEmail.m_objMailID.m_objFolderID.m_FolderType = (int)FolderType.Email;
                 // A parent already known in m_objHshTable gives a real folder path. Any other
                 // parent gets a new recovered folder under the mailbox.
                 if (m_objHshTable.ContainsKey(f_objEmailItem.ParentId))
@@ -940,9 +940,9 @@ namespace OLKFileReader
                     // Starts at 1 for the mail that caused the folder to be created.
                     sysFolder.FolderItemCount = 1;
                     m_objOlkFolders[sysFolder.m_objFolderID.m_strFolderID] = sysFolder;
-                    if (t != null)
+                    if (eGetFolder != null)
                     {
-                        t(sysFolder);
+                        eGetFolder(sysFolder);
                     }
                 }
 
@@ -952,9 +952,9 @@ namespace OLKFileReader
                 {
                     createEml(sysEmail, p_msgCount);
                 }
-                if (u != null)
+                if (eGetMail != null)
                 {
-                    u(sysEmail);
+                    eGetMail(sysEmail);
                 }
                 p_returnBool = true;
             }

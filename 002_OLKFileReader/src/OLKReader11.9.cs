@@ -142,19 +142,19 @@ namespace OLKFileReader
                 //case of RTF
                 if (!String.IsNullOrEmpty(f_objEmailItem.Body) && f_objEmailItem.Body.ToUpper().Contains("{\\RTF"))
                 {
-                    sysEmail.BodyFormat = BodyFormat.e_RTFFormat;
+                    sysEmail.BodyFormat = (int)BodyFormat.e_RTFFormat;
                     sysEmail.RTFBody = f_objEmailItem.Body;
                 }
                 else
                 {
                     if (!String.IsNullOrEmpty(f_objEmailItem.Body) && (f_objEmailItem.Body.ToUpper().Contains("HTML") || f_objEmailItem.Body.ToUpper().Contains("</FONT>") || f_objEmailItem.Body.ToUpper().Contains("</DIV>") || f_objEmailItem.Body.ToUpper().Contains("</SPAN>")))
                     {
-                        sysEmail.BodyFormat = BodyFormat.e_HTMLFormat;
+                        sysEmail.BodyFormat = (int)BodyFormat.e_HTMLFormat;
                         sysEmail.HTMLBody = f_objEmailItem.Body;
                     }
                     else
                     {
-                        sysEmail.BodyFormat = BodyFormat.e_TextFormat;
+                        sysEmail.BodyFormat = (int)BodyFormat.e_TextFormat;
                         sysEmail.Body = f_objEmailItem.Body;
                     }
                 }
@@ -166,10 +166,10 @@ namespace OLKFileReader
                     switch (f_objEmailItem.Importance)
                     {
                         case "4":
-                            sysEmail.Importance = MessageImportance.e_Low;
+                            sysEmail.Importance = (int)MessageImportance.e_Low;
                             break;
                         case "2":
-                            sysEmail.Importance = MessageImportance.e_High;
+                            sysEmail.Importance = (int)MessageImportance.e_High;
                             break;
                     }
                 }
@@ -192,11 +192,11 @@ namespace OLKFileReader
                     sysEmail.FlagRequest = "Follow up";
                     if (f_objEmailItem.CompletedTime > DateTime.MinValue)
                     {
-                        sysEmail.FlagStatus = FollowupFlagStatus.e_Complete;
+                        sysEmail.FlagStatus = (int)FollowupFlagStatus.e_Complete;
                     }
                     else
                     {
-                        sysEmail.FlagStatus = FollowupFlagStatus.e_Marked;
+                        sysEmail.FlagStatus = (int)FollowupFlagStatus.e_Marked;
                     }
                 }
 
@@ -561,7 +561,7 @@ namespace OLKFileReader
                     if (l_objEM.HasPlainTextBody())
                     {
                         p_emailItem.Body = l_objEM.GetPlainTextBody();
-                        p_emailItem.BodyFormat = BodyFormat.e_TextFormat;
+                        p_emailItem.BodyFormat = (int)BodyFormat.e_TextFormat;
                     }                
                     //Getting the HTML body from chilkat mail object
                     if (l_objEM.HasHtmlBody())
@@ -581,7 +581,7 @@ namespace OLKFileReader
                             p_emailItem.ByteArrHtmlBody = (new System.Text.UTF8Encoding()).GetBytes(strHtmlBody);
                             if (p_emailItem.ByteArrHtmlBody != null && p_emailItem.ByteArrHtmlBody.Length != 0)
                             {
-                                p_emailItem.BodyFormat = BodyFormat.e_HTMLFormat;
+                                p_emailItem.BodyFormat = (int)BodyFormat.e_HTMLFormat;
                                 p_emailItem.HTMLBody = strHtmlBody;
                                 // When an HTML body is present, it replaces the plain text body
                                 // set above, and the text body is cleared. HTML therefore wins
@@ -657,10 +657,10 @@ namespace OLKFileReader
                     l_strFolderPath = charArr[0].ToString() + charArr[1].ToString() + "K";
                 }
                 // The store path is cut at the character before the first "x" and then at the last
-                // backslash. The numbered folder is then added to what remains. A path with no "x"
-                // makes the length -2 and throws.
+                // path separator. The numbered folder is then added to what remains. A path with no
+                // "x" makes the length -2 and throws.
                 string l_sourceFilePath = p_strOlkFilePath.Substring(0, p_strOlkFilePath.IndexOf("x") - 1);
-                l_sourceFilePath = l_sourceFilePath.Substring(0, l_sourceFilePath.LastIndexOf("\\"));
+                l_sourceFilePath = l_sourceFilePath.Substring(0, l_sourceFilePath.LastIndexOf(Path.DirectorySeparatorChar));
                 l_sourceFilePath = l_sourceFilePath + "\\" + l_strFolderPath;
                 // Event and contact records keep their binary files in sibling folders with their
                 // own extensions. Only message records fall through to "Message Attachments".
@@ -782,7 +782,7 @@ namespace OLKFileReader
                     l_strFolderPath = charArr[0].ToString() + charArr[1].ToString() + "K";
                 }
                 string l_sourceFilePath = p_strOlkFilePath.Substring(0, p_strOlkFilePath.IndexOf("x") - 1);
-                l_sourceFilePath = l_sourceFilePath.Substring(0, l_sourceFilePath.LastIndexOf("\\"));
+                l_sourceFilePath = l_sourceFilePath.Substring(0, l_sourceFilePath.LastIndexOf(Path.DirectorySeparatorChar));
                 l_sourceFilePath = l_sourceFilePath + "\\" + l_strFolderPath;
                 // Every "Message" in the path becomes "Message Source", including the one inside
                 // "Messages". This points at the message source tree that sits beside the records
@@ -968,9 +968,9 @@ namespace OLKFileReader
                     if (lstraisedFolders.Contains(obj.ParentFolderId))
                     {
                         lstraisedFolders.Add(obj.FolderId);
-                        if (t != null)
+                        if (eGetFolder != null)
                         {
-                            t(lobjFolder);
+                            eGetFolder(lobjFolder);
                         }
                     }
                 }

@@ -6,7 +6,6 @@ using log4net;
 using TORTEZA.Reader.Reader2;
 using TORTEZA.Reader;
 using TORTEZA.SysMessagingItems;
-using MessagingHelper.Classes;
 using System.Collections;
 using System.Data;
 using Microsoft.Win32;
@@ -443,8 +442,8 @@ namespace OLKFileReader
                     if (lstraisedFolders.Contains(f_objFolder.ParentFolderId))
                     {
                         lstraisedFolders.Add(f_objFolder.FolderId);
-                        if (aj != null)
-                            aj(mFolder);
+                        if (eGetFolder != null)
+                            eGetFolder(mFolder);
                     }
 
                 }
@@ -521,8 +520,8 @@ namespace OLKFileReader
                         // later.
                         this.m_objOlkFolders[strFolderID] = folder;
                         lstraisedFolders.Add(f_objFolder.FolderId);
-                        if (aj != null)
-                            aj(folder);
+                        if (eGetFolder != null)
+                            eGetFolder(folder);
                     }
                     else
                     {

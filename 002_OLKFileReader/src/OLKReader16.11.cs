@@ -2,13 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using TORTEZA.MailExaminerCommon;
-using TORTEZA.Messaging.Settings.PstStoreSettings;
 using TORTEZA.Reader;
 using TORTEZA.Reader.Reader2;
 using TORTEZA.SysReader2Helper;
 using TORTEZA.SysMessagingItems;
 using log4net;
-using MessagingHelper.Properties;
 using System.Runtime.CompilerServices;
 
 namespace OLKFileReader

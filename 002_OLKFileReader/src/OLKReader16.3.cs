@@ -7,10 +7,8 @@ using System.Text;
 using System.Diagnostics;
 
 using TORTEZA.Reader;
-using TORTEZA.Reader.Exceptions;
 using TORTEZA.Reader.Reader2;
 using TORTEZA.MailExaminerCommon;
-using TORTEZA.Reader.Reader2.Exceptions;
 using TORTEZA.SysMessagingItems;
 using log4net;
 using TORTEZA.SysReader2Helper;
@@ -406,15 +404,15 @@ namespace OLKFileReader
                     m_objOlkFolders[objFolder.m_objFolderID.m_strFolderID] = objFolder;
                     // Folder subscribers hear of the recovered folder before they receive the item
                     // inside it.
-                    if (FolderFound != null)
+                    if (eGetFolder != null)
                     {
-                        FolderFound(objFolder);
+                        eGetFolder(objFolder);
                     }
                 }
 
-                if (TaskFound != null)
+                if (eventTaskFound != null)
                 {
-                    TaskFound(sysTasksItem);
+                    eventTaskFound(sysTasksItem);
                 }
 
                 blIsTaskRaised = true;
@@ -677,15 +675,15 @@ namespace OLKFileReader
                     objFolder.m_folderPath = "\\" + m_strMailBoxName + objFolder.m_folderPath + "\\";
                     objFolder.FolderItemCount = 1;
                     m_objOlkFolders[objFolder.m_objFolderID.m_strFolderID] = objFolder;
-                    if (FolderFound != null)
+                    if (eGetFolder != null)
                     {
-                        FolderFound(objFolder);
+                        eGetFolder(objFolder);
                     }
                 }
 
-                if (NoteFound != null)
+                if (eventNoteFound != null)
                 {
-                    NoteFound(sysNotesItem);
+                    eventNoteFound(sysNotesItem);
                 }
 
                 blIsTaskRaised = true;

@@ -397,7 +397,7 @@ namespace OLKFileReader
             bool ReceivedContact = false;
             try
             {
-                sysContactsItem.Contact_ID.m_objFolderID.m_FolderType = FolderType.Contacts;
+                sysContactsItem.Contact_ID.m_objFolderID.m_FolderType = (int)FolderType.Contacts;
                 // A parent id that is not in the folder table gets a numbered recovered folder
                 // under the mailbox root. The folder is registered in the table first, so
                 // getFolderPath can resolve it and later contacts in it take the known-folder
@@ -443,14 +443,14 @@ namespace OLKFileReader
                     m_objOlkFolders[Folder.m_objFolderID.m_strFolderID] = Folder;
                     // The folder event is raised before the contact event, so listeners see the
                     // recovered folder before the contact that belongs to it.
-                    if (aj != null)
+                    if (eGetFolder != null)
                     {
-                        aj(Folder);
+                        eGetFolder(Folder);
                     }
                 }
-                if (ao != null)
+                if (eventContactFound != null)
                 {
-                    ao(sysContactsItem);
+                    eventContactFound(sysContactsItem);
                 }
                 ReceivedContact = true;
             }

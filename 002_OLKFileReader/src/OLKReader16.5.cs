@@ -6,10 +6,8 @@ using System.Text;
 using TORTEZA.Reader;
 using log4net;
 using System.Collections;
-using MessagingHelper;
 using TORTEZA.Reader.Reader2;
 using System.Runtime.CompilerServices;
-using MailExaminerCommon;
 namespace OLKFileReader
 {
     internal partial class OLKReader16 : IOLKReader, IReader2, IReader

@@ -193,11 +193,11 @@ namespace OLKFileReader
                     m_objOlkFolders[l_objFolder.m_objFolderID.m_strFolderID] = l_objFolder;
 
                     //issue folder found for recovered folder...
-                    if (aj != null)
+                    if (eGetFolder != null)
                     {
                         // The folder found event is raised before the appointment's event, so
                         // listeners see the folder first.
-                        aj(l_objFolder);
+                        eGetFolder(l_objFolder);
                     }
                     #endregion
                 }
@@ -206,9 +206,9 @@ namespace OLKFileReader
                 #endregion
 
                 // Calendar Found Event...
-                if (an != null)
+                if (eventCalendarFound != null)
                 {
-                    an(p_sysAppointmentItem);
+                    eventCalendarFound(p_sysAppointmentItem);
                 }
                 l_blReturn = true;
             }
@@ -405,19 +405,19 @@ namespace OLKFileReader
                 // markers, otherwise plain text.
                 if (!String.IsNullOrEmpty(objEvent.Body) && objEvent.Body.ToUpper().Contains("{\\RTF"))
                 {
-                    sysAppointmentItem.BodyFormat = (Byte)TORTEZA.Reader.BodyFormat.Rtf;
+                    sysAppointmentItem.BodyFormat = (Byte)TORTEZA.SysMessagingItems.BodyFormat.RTF;
                     sysAppointmentItem.RTFBody = objEvent.Body;
                 }
                 else
                 {
                     if (!String.IsNullOrEmpty(objEvent.Body) && (objEvent.Body.ToUpper().Contains("HTML") || objEvent.Body.ToUpper().Contains("</FONT>") || objEvent.Body.ToUpper().Contains("</DIV>") || objEvent.Body.ToUpper().Contains("</SPAN>")))
                     {
-                        sysAppointmentItem.BodyFormat = (Byte)TORTEZA.Reader.BodyFormat.Html;
+                        sysAppointmentItem.BodyFormat = (Byte)TORTEZA.SysMessagingItems.BodyFormat.HTML;
                         sysAppointmentItem.HTMLBody = objEvent.Body;
                     }
                     else
                     {
-                        sysAppointmentItem.BodyFormat = (Byte)TORTEZA.Reader.BodyFormat.Text;
+                        sysAppointmentItem.BodyFormat = (Byte)TORTEZA.SysMessagingItems.BodyFormat.Text;
                         sysAppointmentItem.Body = objEvent.Body;
                     }
                 }

@@ -1238,9 +1238,9 @@ namespace OLKFileReader
         {
             try
             {
-                if (am != null)
+                if (eGetPercentage != null)
                 {
-                    am(Convert.ToInt32(iPercentage));
+                    eGetPercentage(Convert.ToInt32(iPercentage));
                 }
                 // The previous percentage is stored even when no listener is attached.
                 m_PreviousPercent = iPercentage;

@@ -430,7 +430,7 @@ namespace OLKFileReader
             try
             {
 
-                sysEmail.m_objMail_ID.m_objFolderID.m_FolderType = (int)FolderType.FOLDER_TYPE_MESSAGES;
+                sysEmail.m_objMailID.m_objFolderID.m_FolderType = (int)FolderType.FOLDER_TYPE_MESSAGES;
                 // Folder item counts are only kept while scanning. A failure while updating a
                 // count is swallowed, so it never stops the mail from being reported.
                 if (m_objHshTable.ContainsKey(f_objEmailItem.ParentId))
@@ -470,9 +470,9 @@ namespace OLKFileReader
                     m_objOlkFolders[folder.m_objFolderID.m_strFolderID] = folder;
                     // The folder callback fires before the mail callback below, so the host always
                     // receives a recovered folder before its first mail.
-                    if (aj != null)
+                    if (eGetFolder != null)
                     {
-                        aj(folder);
+                        eGetFolder(folder);
                     }
                 }
                 // An .eml is written from the mapped mail object only when that option is on.
@@ -481,9 +481,9 @@ namespace OLKFileReader
 
                     createEml(sysEmail, p_msgCount);
                 }
-                if (ak != null)
+                if (eGetMail != null)
                 {
-                    ak(sysEmail);
+                    eGetMail(sysEmail);
                 }
                 returnValue = true;
             }

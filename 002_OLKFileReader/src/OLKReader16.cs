@@ -5,18 +5,10 @@ using TORTEZA.MailExaminerCommon;
 using System.IO;
 using System.Globalization;
 using TORTEZA.Reader;
-using RDT;
-using RDT.Mail;
-using RDT.DataStoreSupport;
-using MailExaminerOLKReaderLib;
-using TZConverter;
 using TORTEZA.Reader.Reader2;
 using log4net;
 using TORTEZA.SysReader2Helper;
 using TORTEZA.SysMessagingItems;
-using TORTEZA.DateManager;
-using OutlookToEML;
-using TORTEZA.ConvertionHelper;
 
 namespace OLKFileReader
 {

@@ -8,7 +8,6 @@ using System.Text;
 
 using TORTEZA.Reader;
 using TORTEZA.Reader.Reader2;
-using TORTEZA.Reader2HelperBase;
 using TORTEZA.SysMessagingItems;
 using Chilkat;
 using log4net;

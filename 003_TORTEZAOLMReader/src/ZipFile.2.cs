@@ -12,13 +12,11 @@ using System;
 
 	using MailBee;
 	using MailBee.Mime;
-	using MailBee.ImapMail;
 
 	using TORTEZA.SysReader2Helper;
 	using TORTEZA.MessagingHelper;
 	using TORTEZA.MailExaminerCommon;
 	using TORTEZA.SysMessagingItems;
-	using TORTEZA.MboxHelper;
 	using TORTEZA.MemoryMappedFiles;
 #endregion
 
@@ -365,8 +363,8 @@ namespace TORTEZA.OLMReader
                             Read_FileEntry(l_objZipFileStream, l_objOffsetEntry);
                             Int32 percentval = (int)(((float)l_objOffsetEntry.EndOffset / (float)l_objZipFileStream.Length) * 100.0f);
                             if ((percentval > 0) && (percentval <= 100))
-                                if (ag != null)
-                                    ag(percentval);
+                                if (m_evtUpdatePercentage != null)
+                                    m_evtUpdatePercentage(percentval);
                             l_objOffsetEntry = null;
 
                         }
@@ -407,8 +405,8 @@ namespace TORTEZA.OLMReader
                             Read_FileEntry(l_objZipFileStream, l_objOffsetEntry);
                             Int32 percentval = (int)(((float)l_objOffsetEntry.EndOffset / (float)l_objZipFileStream.Length) * 100.0f);
                             if ((percentval > 0) && (percentval <= 100))
-                                if (ag != null)
-                                    ag(percentval);
+                                if (m_evtUpdatePercentage != null)
+                                    m_evtUpdatePercentage(percentval);
                             l_objOffsetEntry = null;
                         }
                         catch (Exception Ex)
@@ -430,9 +428,9 @@ namespace TORTEZA.OLMReader
             }
             finally
             {
-                if ((ag != null)&&(!m_bStopProcess))
+                if ((m_evtUpdatePercentage != null)&&(!m_bStopProcess))
                 {
-                    ag(100);
+                    m_evtUpdatePercentage(100);
                 }
                 l_objZipFileStream.Close();
                 l_objZipFileStream = null;
@@ -819,9 +817,9 @@ namespace TORTEZA.OLMReader
                         l_objOList = null;
                     }
                    
-                    if (y != null)
+                    if (m_evtMailFound != null)
                     {
-                        y(l_objMail);
+                        m_evtMailFound(l_objMail);
                     }
                 }
                 #endregion

@@ -157,9 +157,9 @@ namespace TORTEZA.OLMReader
                             objTemp = null;
                         }
 
-                        if (z != null)
+                        if (m_evtFolderFound != null)
                         {
-                            z(objFolder);
+                            m_evtFolderFound(objFolder);
                         }
                     }
                 }
@@ -337,9 +337,9 @@ namespace TORTEZA.OLMReader
                                     // catch below.
                                     objUniqueIDVsPosition.Add(strPathContactItem, nCounter);
                                     strPathContactItem = null;
-                                    if (this.ac != null)
+                                    if (this.m_evtContactFound != null)
                                     {
-                                        this.ac(objContactItem);
+                                        this.m_evtContactFound(objContactItem);
                                     }
                                 }
                                 catch (System.Exception exp)
@@ -383,9 +383,9 @@ namespace TORTEZA.OLMReader
                         strPathContactItem = objTempContactId.GetUniqueID();
                         objUniqueIDVsPosition.Add(strPathContactItem, nCounter);
                         strPathContactItem = null;
-                        if (this.ac != null)
+                        if (this.m_evtContactFound != null)
                         {
-                            this.ac(objContactItem);
+                            this.m_evtContactFound(objContactItem);
                         }
                     }
                     catch (System.Exception excep)

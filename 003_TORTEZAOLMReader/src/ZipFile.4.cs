@@ -8,8 +8,6 @@ using System.Runtime.CompilerServices;
 using TORTEZA.SysMessagingItems;
 using Logger;
 
-using MessagingHelper;
-using Reader2;
 using TORTEZA.MailExaminerCommon;
 using System.Runtime.InteropServices;
 
@@ -188,10 +186,10 @@ namespace TORTEZA.OLMReader
                         p_objIDList.Add(strUniqueid, i);
 
                         // The callback only receives items whose ID was added to the list.
-                        if (ab != null)
+                        if (m_evtCalendarFound != null)
                         {
                             // Invoke the external callback function. 
-                            ab(objAppItem);
+                            m_evtCalendarFound(objAppItem);
                         }
                     }
                     catch (Exception creationException3)

@@ -1,8 +1,5 @@
 using TORTEZA.Reader;
 using TORTEZA.SysMessagingItems;
-using TORTEZA.OLMReader.Log;
-using TORTEZA.OLMReader.OancGlblEnums;
-using TORTEZA.SysMbox2Helper;
 using System;
 using System.Xml;
 using System.Collections;

@@ -143,7 +143,7 @@ namespace TORTEZA.OLMReader
 
 
         /// <summary>
-        /// Parses one note XML entry, reports each note through ae as it is built, and records the
+        /// Parses one note XML entry, reports each note through m_evtNoteFound as it is built, and records the
         /// 1-based position of every note under its uid so createNoteOnDemand can reload it later.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -251,9 +251,9 @@ namespace TORTEZA.OLMReader
                         string uid = noteId.GetUniqueID();
                         m_objTaskHashTable.Add(uid, Taskid);
                         uid = null;
-                        if (ae != null)
+                        if (m_evtNoteFound != null)
                         {
-                            ae.Invoke(note);
+                            m_evtNoteFound.Invoke(note);
                         }
                     }
                     catch (Exception e)
@@ -412,9 +412,9 @@ namespace TORTEZA.OLMReader
                         // here.
                         m_objTaskHashTable.Add(uid, index);
                         uid = null;
-                        if (ad != null)
+                        if (m_evtTaskFound != null)
                         {
-                            ad.Invoke(task);
+                            m_evtTaskFound.Invoke(task);
                         }
                     }
                     catch (Exception e)

@@ -12,8 +12,6 @@ namespace TORTEZA.OLMReader
     using TORTEZA.MailExaminerCommon;
     using TORTEZA.SysMessagingItems;
     using TORTEZA.SysReader2Helper;
-    using TORTEZA.SysReader2Helper.CodeBase;
-    using TORTEZA.SysReader2Helper.CustomExceptions;
 
     #endregion References
 
@@ -429,8 +427,8 @@ namespace TORTEZA.OLMReader
                                 emailAttachment = null;
                                 // The callback sees each attachment before it is added to the
                                 // mail.
-                                if (aa != null)
-                                    aa(attach);
+                                if (m_evtAttachmentFound != null)
+                                    m_evtAttachmentFound(attach);
                                 if (p_objEmailItem.Attachments == null)
                                     p_objEmailItem.Attachments = new ArrayList();
                                 p_objEmailItem.Attachments.Add(attach);

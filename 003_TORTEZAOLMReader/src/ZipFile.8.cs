@@ -50,8 +50,8 @@ namespace TORTEZA.OLMReader
                         objMail = this.processMail(null,mailId);
                         if (objMail != null)
                         {
-                            if (y != null)
-                                y(objMail);
+                            if (m_evtMailFound != null)
+                                m_evtMailFound(objMail);
                             uintNoOfMails++;
                         }//** End of if
                     }// ** end of try
@@ -97,8 +97,8 @@ namespace TORTEZA.OLMReader
                         objMail = this.processMail(p_objGetParams, mailId);
                         if (objMail != null)
                         {
-                            if (y != null)
-                                y(objMail);
+                            if (m_evtMailFound != null)
+                                m_evtMailFound(objMail);
                             uiNoOfMails++;
                         }//** end of if
                     }//** End of try
@@ -383,9 +383,9 @@ namespace TORTEZA.OLMReader
                 foreach (NoteID objNoteId in p_objNoteID)
                 {
                     p_objNote = this.getNote(p_objGetParams, objNoteId);
-                    if (ae != null && p_objNote!=null)
+                    if (m_evtNoteFound != null && p_objNote!=null)
                     {
-                        ae(p_objNote);
+                        m_evtNoteFound(p_objNote);
                         uintTotalNote++;
                     }//** end of if
                 }//** end of foreach
@@ -463,9 +463,9 @@ namespace TORTEZA.OLMReader
                 foreach (AppointmentID objCalendarId in p_objCalenaderID)
                 {
                     p_objCalender = GetCalendar(p_objGetParams, objCalendarId);
-                    if (ab != null && p_objCalender!=null)
+                    if (m_evtCalendarFound != null && p_objCalender!=null)
                     {
-                        ab(p_objCalender);
+                        m_evtCalendarFound(p_objCalender);
                         intNoOfContacts++;
                     }//** end of if
                 }//** end of foreach
@@ -497,9 +497,9 @@ namespace TORTEZA.OLMReader
                 foreach (ContactID objContactId in p_objContactID)
                 {
                     p_objContact = GetContactObject(objContactId);
-                    if (ac != null && p_objContact!=null)
+                    if (m_evtContactFound != null && p_objContact!=null)
                     {
-                        ac(p_objContact);
+                        m_evtContactFound(p_objContact);
                     }//** end of if
                 }//** end of foreach
             }//** End of try
@@ -532,9 +532,9 @@ namespace TORTEZA.OLMReader
                 {
                     objTask = GetTaskObject(p_objGetParams,objTaskId);
 
-                    if (ad != null && objTask!=null)
+                    if (m_evtTaskFound != null && objTask!=null)
                     {
-                        ad(objTask);
+                        m_evtTaskFound(objTask);
                         uintTaskCount++;
                     }//** end of if
                 }//** end of foreach
@@ -675,8 +675,8 @@ namespace TORTEZA.OLMReader
                             objFolderEntry = null;
                             if (objMail != null)
                             {
-                                if (y != null)
-                                    y(objMail);
+                                if (m_evtMailFound != null)
+                                    m_evtMailFound(objMail);
                                 uiCount++;
                             }//** End of if
                         }//** end of While
@@ -704,9 +704,9 @@ namespace TORTEZA.OLMReader
                                         objContactId, ref objContact);
                                     objContact.Contact_ID = objContactId;
                                     uiCount++;
-                                    if (this.ac != null)
+                                    if (this.m_evtContactFound != null)
                                     {
-                                        ac(objContact);
+                                        m_evtContactFound(objContact);
                                     }//** end of if
                                 }//** end of try
                                 catch (Exception exc)
@@ -752,18 +752,18 @@ namespace TORTEZA.OLMReader
                                             if (blnResult)
                                             {
                                                 uiCount++;
-                                                if (this.ab != null)
+                                                if (this.m_evtCalendarFound != null)
                                                 {
-                                                    ab(objCalendar);
+                                                    m_evtCalendarFound(objCalendar);
                                                 }//** end of if
                                             }//** end of if
                                         }//** end of if
                                         else
                                         {
                                             uiCount++;
-                                            if (this.ab != null)
+                                            if (this.m_evtCalendarFound != null)
                                             {
-                                                ab(objCalendar);
+                                                m_evtCalendarFound(objCalendar);
                                             }//** end of if
                                         }//** end of else
                                     }//** end of try
@@ -815,18 +815,18 @@ namespace TORTEZA.OLMReader
                                                 p_objGetParams, objTask, MailItemType.Task);
                                             if (blnResult)
                                             {
-                                                if (this.ad != null)
+                                                if (this.m_evtTaskFound != null)
                                                 {
-                                                    ad(objTask);
+                                                    m_evtTaskFound(objTask);
                                                 }//** end of if
                                                 uiCount++;
                                             }//** End of if(blnResult)
                                         }//** end of if
                                         else
                                         {//** if filter is not required
-                                            if (this.ad != null)
+                                            if (this.m_evtTaskFound != null)
                                             {
-                                                ad(objTask);
+                                                m_evtTaskFound(objTask);
                                             }//** end of if
                                             uiCount++;
                                         }//** End of else
@@ -867,9 +867,9 @@ namespace TORTEZA.OLMReader
                                     createNoteOnDemand(objFolderEntry,
                                         objNoteId, ref objNote);
                                     objNote.Note_ID = objNoteId;
-                                    if (this.ae != null && objNote!=null)
+                                    if (this.m_evtNoteFound != null && objNote!=null)
                                     {
-                                        ae(objNote);
+                                        m_evtNoteFound(objNote);
                                         uiCount++;
                                     }//** end of if
                                 }//** end of try
@@ -1011,9 +1011,9 @@ namespace TORTEZA.OLMReader
             try
             {
                 uiNoOfMailBoxes++;
-                if (this.ah != null)
+                if (this.m_evtMailboxFound != null)
                 {
-                    ah(this.m_objMailbox);
+                    m_evtMailboxFound(this.m_objMailbox);
                 }//** end of if
             }//** End of try
             catch (Exception exc)
@@ -1050,9 +1050,9 @@ namespace TORTEZA.OLMReader
                         p_objMailBoxId.m_strMailboxID))
                     {
                         uiNoOfFolders++;
-                        if (z != null)
+                        if (m_evtFolderFound != null)
                         {
-                            z(objFolder);
+                            m_evtFolderFound(objFolder);
                         }//** end of if
 
                     }//** end of if

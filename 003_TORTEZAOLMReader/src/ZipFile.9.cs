@@ -2,7 +2,6 @@ using System.Xml.XPath;
 using System.IO.Compression;
 using System.IO.MemoryMappedFiles;
 using TORTEZA.SysMessagingItems;
-using PrinoVex;
 
 namespace TORTEZA.OLMReader
 {

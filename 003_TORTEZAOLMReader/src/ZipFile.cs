@@ -8,11 +8,8 @@ using System.Runtime.InteropServices;
 using System.Threading;
 
 using Logger;
-using STELLAR.STELLARSysToolsDictionary;
 using TORTEZA.MailExaminerCommon;
 using TORTEZA.MemoryMappedFiles;
-using TORTEZA.MboxHelper;
-using TORTEZA.AttachmentExtractor;
 using TORTEZA.SysMessagingItems;
 using TORTEZA.SysReader2Helper;
 
@@ -40,7 +37,6 @@ namespace TORTEZA.OLMReader
 
         #region Delegates
 
-        public delegate void MailFoundDel(StellarMessage p_objMessage);
         private MailFoundDel m_evtMailFound;
         /// <summary>
         /// The add and remove accessors use a compare-and-swap loop so handlers can subscribe or
@@ -76,7 +72,6 @@ namespace TORTEZA.OLMReader
             }
         }
 
-        public delegate void FolderFoundDel(Folder p_objFolder);
         private FolderFoundDel m_evtFolderFound;
         public event FolderFoundDel eFolder
         {
@@ -106,7 +101,6 @@ namespace TORTEZA.OLMReader
             }
         }
 
-        public delegate void AttachmentFoundDel(StellarAttachment p_objAttachment);
         private AttachmentFoundDel m_evtAttachmentFound;
         public event AttachmentFoundDel eAttachment
         {
@@ -136,7 +130,6 @@ namespace TORTEZA.OLMReader
             }
         }
 
-        public delegate void CalendarFoundDel(Appointment p_objAppointment);
         private CalendarFoundDel m_evtCalendarFound;
         public event CalendarFoundDel eCalendar
         {
@@ -166,7 +159,6 @@ namespace TORTEZA.OLMReader
             }
         }
 
-        public delegate void ContactFoundDel(Contact p_objContact);
         private ContactFoundDel m_evtContactFound;
         public event ContactFoundDel eContact
         {
@@ -196,7 +188,6 @@ namespace TORTEZA.OLMReader
             }
         }
 
-        public delegate void TaskFoundDel(TORTEZA.SysMessagingItems.Task p_objTask);
         private TaskFoundDel m_evtTaskFound;
         public event TaskFoundDel eTask
         {
@@ -226,7 +217,6 @@ namespace TORTEZA.OLMReader
             }
         }
 
-        public delegate void NoteFoundDel(Note p_objMessage);
         private NoteFoundDel m_evtNoteFound;
         public event NoteFoundDel eNote
         {
@@ -256,7 +246,6 @@ namespace TORTEZA.OLMReader
             }
         }
 
-        public delegate void JournalFoundDel(Journal p_objJournal);
         private JournalFoundDel m_evtJournalFound;
         public event JournalFoundDel eJournal
         {
@@ -286,7 +275,6 @@ namespace TORTEZA.OLMReader
             }
         }
 
-        public delegate void UpdatePercentage(ClsPercentage num);
         private UpdatePercentage m_evtUpdatePercentage;
         public event UpdatePercentage ePecentage
         {
@@ -316,7 +304,6 @@ namespace TORTEZA.OLMReader
             }
         }
 
-        public delegate void MailboxFound(Mailbox p_objMailBox);
         private MailboxFound m_evtMailboxFound;
         public event MailboxFound eGetMailBox
         {
@@ -346,7 +333,6 @@ namespace TORTEZA.OLMReader
             }
         }
         
-        public delegate void FolderItemsCompletion(TORTEZA.MailExaminerCommon.ClsFolderCompletion p_objFolderCompletion);
         private FolderItemsCompletion m_evtFolderItemsCompletion;
         public event FolderItemsCompletion eGetFolderCompletion
         {
@@ -568,7 +554,7 @@ namespace TORTEZA.OLMReader
                         FolderID objFolderID = null;
                         int iFoldersCnt = 0;
 
-                        SysToolsDictEnum<string, ObjectList> enumDictFolderEntries = m_objFolderWiseList.GetEnumerator();
+                        PrinoVexDictEnum<string, ObjectList> enumDictFolderEntries = m_objFolderWiseList.GetEnumerator();
 
                         enumDictFolderEntries.Reset();
                         while (enumDictFolderEntries.MoveNext())
@@ -677,7 +663,7 @@ namespace TORTEZA.OLMReader
 
             try
             {
-                SysToolsDictEnum<string, ZipFileObjectEntry> dictEnumDictFolder = leafNodeDictionary.GetEnumerator();
+                PrinoVexDictEnum<string, ZipFileObjectEntry> dictEnumDictFolder = leafNodeDictionary.GetEnumerator();
 
                 dictEnumDictFolder.Reset();
                 while (dictEnumDictFolder.MoveNext())

@@ -11,12 +11,9 @@ using System.Xml.Linq;
 using TORTEZA.MailExaminerCommon;
 using SysFramework.Tools;
 using BrireNor.Classes;
-using BrireNor.Common;
 using BrireNor.Properties;
 using log4net;
 using BrireNor.View;
-using SYS.Localized.Presenter;
-using SYSLocalLibrary.Common;
 
 namespace BrireNor
 {
@@ -343,6 +340,7 @@ namespace BrireNor
                     panel4.Visible = true;
                 }
                 Application.DoEvents();
+                FilesName.Clear();
                 foreach (DataGridViewRow dgvr in dataGridView_Display.Rows)
                 {
                     // A null value in column 1 throws here, and the outer catch logs it. The name

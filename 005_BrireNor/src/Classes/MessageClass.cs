@@ -7,7 +7,6 @@ using SysFramework;
 using SysFramework.Tools;
 using System.Data;
 using SYSLocalLibrary;
-using TORTEZA.Job;
 using BrireNor.Model;
 
 namespace BrireNor.Classes

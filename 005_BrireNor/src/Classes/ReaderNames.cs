@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using SysFramework;
 using SysFramework.Tools;
 using SYSLocalLibrary;
-using TORTEZA.Job;
 using BrireNor.Model;
 
 namespace BrireNor.Classes

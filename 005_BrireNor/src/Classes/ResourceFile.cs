@@ -1,13 +1,11 @@
 using System.Xml.XPath;
 using TORTEZA.Reader.Reader2;
-using TORTEZA.Writer.Writer;
 using log4net;
 using System.Windows.Forms;
 using SysFramework;
 using SysFramework.Tools;
 using System.Data;
 using SYSLocalLibrary;
-using TORTEZA.Job;
 using BrireNor.Model;
 
 namespace BrireNor.Classes

@@ -13,9 +13,6 @@ using System.IO;
 using log4net;
 using BrireNor.Classes;
 using BrireNor.View;
-using PrinoVexReport;
-using PrinoVexReportGenerator;
-using TORTEZA.Logger;
 using TORTEZA.MailExaminerCommon;
 
 namespace BrireNor.Model
@@ -143,7 +140,7 @@ namespace BrireNor.Model
         #region Export
 
         /// <summary>
-        /// Processes every row of dataGridView_Display in order. Cell 3 supplies the source path,
+        /// Processes every row of dataGridView_Display in order. Cell 1 supplies the source path,
         /// and each row gets a writer and a reader. Counters and flags are reset first, so a second
         /// run starts clean.
         /// </summary>
@@ -195,7 +192,7 @@ namespace BrireNor.Model
                     // grid row index.
                     m_FileCount = m_CountFile - 1;
                     m_DestPath = p_DestPath;
-                    m_SrcPath = (String)dgvRow.Cells[3].Value;
+                    m_SrcPath = (String)dgvRow.Cells[1].Value;
                     m_NamingConvention = p_NamingConvntn;
                     m_ConventionIndex = p_ConvntnIndex;
                     m_FileName = Path.GetFileName(m_SrcPath);
@@ -2503,6 +2500,7 @@ namespace BrireNor.Model
             try
             {
                 filePath.Clear();
+                Democount = 0;
                 m_objReaderManager.ReaderList.Clear();
                 f_folderPath.Clear();
                 m_FolderList.Clear();
@@ -2518,8 +2516,7 @@ namespace BrireNor.Model
                     {
                         if (m_IsDemoVersion)
                         {
-                            // Democount is not reset here, so the demo cap of PST_OLK_DemoLimit
-                            // files (5) counts across repeated scans.
+                            // Each scan takes at most PST_OLK_DemoLimit files (5).
                             if (Democount < PST_OLK_DemoLimit)
                             {
                                 string fileName = (string)dgvRow.Cells[1].Value;

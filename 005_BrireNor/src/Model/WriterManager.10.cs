@@ -3,22 +3,13 @@ using System;
 using System.IO;
 using TORTEZA.SysMessagingItems;
 using log4net;
-using NewEvolutionHelper;
-using ReaderInfo;
-using TORTEZA.ReadersHelper;
-using ReportDataObject;
-using exReportGenerator;
 using System.Windows.Forms;
-using SDCUtility;
 using TORTEZA.Writer;
-using TORTEZA.WritersHelper;
 using MailBee.Outlook;
 using System.Runtime.CompilerServices;
-using System.Net.Mail;
 using BrireNor.Model;
 using BrireNor.Classes;
 using TORTEZA.MessagingHelper;
-using EDB_Examiner.Common.Classes;
 #endregion
 
 namespace BrireNor.Model

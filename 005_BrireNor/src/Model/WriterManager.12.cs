@@ -12,11 +12,9 @@ using System.Xml;
 using TORTEZA.MailExaminerCommon;
 using TORTEZA.SysLocalLibrary;
 using TORTEZA.SysMessagingItems;
-using TORTEZA.SysWriterCommon;
 using log4net;
 using SysFramework.Tools;
 using BrireNor.Classes;
-using SysWrtManager;
 
 #endregion
 
@@ -375,9 +373,10 @@ namespace BrireNor.Model {
             try
             {
                 // The part before the first '\' is kept as it is, so a drive prefix such as "C:"
-                // keeps its colon. Only the rest is cleaned, and '\' is left in place. With no
-                // '\', the Substring calls throw and both parts stay null, so an empty string is
-                // returned.
+                // keeps its colon. Only the rest is cleaned, and '\' is left in place. A path with
+                // no '\' (a Unix folder such as "/home/me/Out") is kept whole.
+                if (!p_strFilePath.Contains(@"\"))
+                    return p_strFilePath;
                 strMailboxName = p_strFilePath.Substring(0, p_strFilePath.IndexOf(@"\", 0));
                 strFilePathOnly = p_strFilePath.Substring(p_strFilePath.IndexOf(@"\", 0));
                 foreach (char ch in System.IO.Path.GetInvalidPathChars())
@@ -795,7 +794,7 @@ namespace BrireNor.Model {
                 {
                     if (objEmailItem.Attachments != null)
                     {
-                        foreach (var objMAPIAttachment in objEmailItem.Attachments)
+                        foreach (Attachment objMAPIAttachment in objEmailItem.Attachments)
                         {
                             strAttachmentName = strAttachmentName + objMAPIAttachment.DisplayName + "-";
                         }

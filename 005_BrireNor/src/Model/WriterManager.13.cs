@@ -8,11 +8,8 @@ using SysFramework;
 using SysFramework.Tools;
 using TORTEZA.SysMessagingItems;
 using TORTEZA.Reader.Reader2;
-using TORTEZA.Writer.Writer;
 using BrireNor.Classes;
 using System.Diagnostics.CodeAnalysis;
-using TORTEZA.Job;
-using TORTEZA.ReportGenerator;
 
 namespace BrireNor.Model
 {

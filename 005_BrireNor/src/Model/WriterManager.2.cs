@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using BrireNor.Classes;
 using System.IO;
-using MessagingHelper;
 using System.Runtime.CompilerServices;
 using BrireNor.Model;
 
@@ -15,7 +14,7 @@ namespace BrireNor.Model
     /// an empty string for an unknown pattern or when an exception is caught, so callers should
     /// expect "" as a possible result.
     /// </summary>
-    public class WriterManager
+    public partial class WriterManager
     {
         /// <summary>
         /// These shared static counts feed the AutoIncrement+OriginalFileName names. Nothing in

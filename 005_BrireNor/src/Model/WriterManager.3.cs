@@ -3,8 +3,6 @@ using System.IO;
 using log4net;
 
 using TORTEZA.SysMessagingItems;
-using TORTEZA.Generic;
-using BrireNor.Controller;
 using BrireNor.Classes;
 using BrireNor.Model;
 using System.Runtime.CompilerServices;
@@ -32,12 +30,11 @@ namespace BrireNor.Model
                 // Get Folder Details of Current Mail
                 string strFolderPath = (genmail.FolderPath).Trim(new char[] { '\\' });
                 strFolderPath = strFolderPath.Replace("IPMRoot\\", "").Trim();
-                // The lookup uses the member m_folderpath, not the strFolderPath computed above.
                 // If the key is absent, objFolder stays null and the later objFolder.m_folderPath
                 // reads throw; the outer catch logs that.
-                if (m_objBatchOSTManager.m_FolderList.ContainsKey(m_folderpath))
+                if (m_objBatchOSTManager.m_FolderList.ContainsKey(strFolderPath))
                 {
-                    objFolder = m_objBatchOSTManager.m_FolderList[m_folderpath];
+                    objFolder = m_objBatchOSTManager.m_FolderList[strFolderPath];
                 }
 
                 TORTEZA.Writer.CreateParams objCreateParams = new TORTEZA.Writer.CreateParams();
@@ -79,10 +76,12 @@ namespace BrireNor.Model
                         {
                             // For MSG output, the first two segments of the folder path are
                             // removed. For example, "A\B\Inbox\Sub" becomes "Inbox\Sub". Replace
-                            // removes every occurrence of "A\B", not only the leading one.
+                            // removes every occurrence of "A\B", not only the leading one. The
+                            // folder object is shared by the folder's mails, so only a path that
+                            // still starts with the mailbox name is cut.
                             string[] findpath = objFolder.m_folderPath.Split('\\');
 
-                            if (!(findpath.Length < 2))
+                            if (!(findpath.Length < 2) && findpath[0] == objFolder.m_strMailboxName)
                             {
                                 destinationPath_e = findpath[0] + "\\" + findpath[1];
 

@@ -4,7 +4,6 @@ using System.Runtime.InteropServices;
 using TORTEZA.SysMessagingItems;
 using TORTEZA.MessagingHelper;
 using TORTEZA.Writer;
-using TORTEZA.Writer.SysWriterCommon;
 using System.Windows.Forms;
 using BrireNor.Classes;
 using log4net;
@@ -262,7 +261,7 @@ namespace BrireNor.Model
                                 // The path built from s1 can be sent to the long-path folder. In
                                 // type mode it is then replaced entirely, so the long-path check
                                 // does not apply to type folders.
-                                filePath = ExportFileNameRenamed(filePath, fileName, destinationPath);
+                                filePath = ExportFileNameRenamed(filePath, OriginalFileName, destinationPath);
                                 if (MessageClass.ISCatagorieWFldr)
                                 {
 
@@ -485,18 +484,19 @@ namespace BrireNor.Model
                                             }
                                             try
                                             {
-                                                // A conversion failure is ignored, and the item is
-                                                // still counted as exported below.
+                                                // A conversion failure goes to the Fail report
+                                                // through the outer catch, and is not counted.
                                                 objMsx.EmlToMsg(msg.m_strEMLFilePath, filePath);
                                             }
                                             catch (Exception)
                                             {
+                                                throw;
                                             }
                                         }
                                         catch (Exception ex)
                                         {
                                             m_objLogFile.Error(CLASS_NAME + "saveMail->Big EmbededAtachment found=>", ex);
-
+                                            throw;
                                         }
                                         
                                         
@@ -956,7 +956,7 @@ namespace BrireNor.Model
                 targetLocation = m_strFinalPath + targetLocation;
                 m_iMailCount++;
 
-                string strMailId = msgItem.m_objMail_ID.m_objFolderID.m_strFolderID;
+                string strMailId = msgItem.m_objMailID.m_objFolderID.m_strFolderID;
                 if (m_objBatchOSTManager.m_FolderInfo.ContainsKey(strMailId))
                 {
                     objFolder = m_objBatchOSTManager.m_FolderInfo[strMailId];

@@ -1,4 +1,3 @@
-using TORTEZA.Utility;
 using TORTEZA.SysMessagingItems;
 using TORTEZA.Writer;
 using log4net;
@@ -6,10 +5,8 @@ using BrireNor.Classes;
 using System;
 using System.Windows.Forms;
 using System.IO;
-using hashTableDelelegate;
 using BrireNor.Properties;
 using System.Runtime.CompilerServices;
-using BrireNor.spin;
 
 namespace BrireNor.Model
 {
@@ -179,7 +176,7 @@ namespace BrireNor.Model
                     m_msgName = m_strMSGFilePath;
                 }
 
-                string m_folderName = objMail.m_objMail_ID.m_objFolderID.m_strFolderID;
+                string m_folderName = objMail.m_objMailID.m_objFolderID.m_strFolderID;
                 // A folder missing from m_FolderInfo leaves objFolder null, and AddItem receives
                 // null.
                 if (m_objBatchOSTManager.m_FolderInfo.ContainsKey(m_folderName))

@@ -8,7 +8,6 @@ using TORTEZA.SysMessagingItems;
 using TORTEZA;
 using MailBee.Mime;
 using System.Windows.Forms;
-using TORTEZA.LocalLibrary;
 using BrireNor.Classes;
 using SysFramework;
 using Logger;
@@ -509,12 +508,11 @@ namespace BrireNor.Model
                 string folderpath = cntItem.FoldePath.Trim(new char[] { '\\' });
                 folderpath = folderpath.Replace("IPMRoot\\", "").Trim();
 
-                // The folder is looked up by the stored m_folderpath, not by the trimmed path
-                // computed above; if the key is absent objSubItemFolder stays null and the
-                // folder-path checks below depend on it.
-                if (m_objBatchOSTManager.m_FolderList.ContainsKey(m_folderpath))
+                // If the key is absent objSubItemFolder stays null and the folder-path checks
+                // below depend on it.
+                if (m_objBatchOSTManager.m_FolderList.ContainsKey(folderpath))
                 {
-                    objSubItemFolder = m_objBatchOSTManager.m_FolderList[m_folderpath];
+                    objSubItemFolder = m_objBatchOSTManager.m_FolderList[folderpath];
                 }
                 TORTEZA.Writer.CreateParams objCreateParams = new TORTEZA.Writer.CreateParams();
 

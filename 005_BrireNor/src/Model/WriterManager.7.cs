@@ -1,7 +1,5 @@
 using TORTEZA.Reader;
-using TORTEZA.SYSLocalLibrary;
 using TORTEZA.SysMessagingItems;
-using TORTEZA.SysServices.CommonFunctions;
 using TORTEZA.MessagingHelper;
 using MailBee.Outlook;
 using BrireNor;
@@ -510,9 +508,9 @@ namespace BrireNor.Model
                 sourcefoldername = sourcefoldername.Replace("IPMRoot\\", "").Trim();
                 // The folder entry is looked up by the current folder path. The layouts below read
                 // m_folderPath and m_strFolderName from it.
-                if (m_objBatchOSTManager.m_FolderList.ContainsKey(m_folderpath))
+                if (m_objBatchOSTManager.m_FolderList.ContainsKey(sourcefoldername))
                 {
-                    bcklist_list = m_objBatchOSTManager.m_FolderList[m_folderpath];
+                    bcklist_list = m_objBatchOSTManager.m_FolderList[sourcefoldername];
                 }
 
                 TORTEZA.Writer.CreateParams objParams = new TORTEZA.Writer.CreateParams();

@@ -14,10 +14,6 @@ using Attachment = TORTEZA.SysMessagingItems.Attachment;
 using BrireNor.Model;
 using BrireNor.Classes;
 using Microsoft.Win32;
-using TORTEZA.StartUpHelper;
-using MasterTORTEZA.ReaderManager;
-using TORTEZA.ReaderManager.Classes;
-using TORTEZA.Logger;
 namespace BrireNor.Model
 {
     public partial class WriterManager

@@ -4,13 +4,11 @@ using System.Windows.Forms;
 using TORTEZA.Writer;
 using TORTEZA.SysMessagingItems;
 using BrireNor.Classes;
-using BrireNor.Views;
+using BrireNor.View;
 using log4net;
 using MailBee.Outlook;
 using System.Security.Cryptography;
-using Plugins.Model;
 using TORTEZA.MessagingHelper;
-using Plugins;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 
@@ -531,11 +529,9 @@ namespace BrireNor.Model
                 string strFolderPath = objTskItem.FolderPath.Trim('\\');
                 // The "IPMRoot\" prefix is dropped from the item's own folder path.
                 strFolderPath = strFolderPath.Replace(@"IPMRoot\", "").Trim();
-                // The folder entry is looked up by the m_folderpath field, not by the path
-                // computed just above.
-                if (m_objBatchOSTManager.m_FolderList.ContainsKey(m_folderpath))
+                if (m_objBatchOSTManager.m_FolderList.ContainsKey(strFolderPath))
                 {
-                    fldrItm = m_objBatchOSTManager.m_FolderList[m_folderpath];
+                    fldrItm = m_objBatchOSTManager.m_FolderList[strFolderPath];
                 }
 
                 // ExportCnt is reset only on the first distribution-list item. With folder naming

@@ -10,7 +10,6 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using SysFramework.Tools;
-using ReaderManager.Readers;
 
 
 namespace BrireNor.Presenter
@@ -475,10 +474,8 @@ namespace BrireNor.Presenter
                             {
                                 try
                                 {
-                                    // Here the path is compared against column 3, while AddFile
-                                    // and AddFolder keep the path in column 1 and the size in KB
-                                    // in column 2.
-                                    if (f_GridRow.Cells[3].Value.ToString() == lineContent)
+                                    // The path is in column 1, as AddFile and AddFolder keep it.
+                                    if (f_GridRow.Cells[1].Value.ToString() == lineContent)
                                     {
                                         intRowCnt++;
                                     }
@@ -490,14 +487,12 @@ namespace BrireNor.Presenter
                             }
                             if (intRowCnt == 0)
                             {
-                                // Rows from a list file hold name, size text with " KB" and full
-                                // path, a column layout unlike rows added by AddFile.
-                                m_objMainFormView.dataGridView_Display.Rows.Add(Resources.Outlook_16, f_FileName, (f_FileSize / 1024).ToString() + " KB", lineContent);
+                                m_objMainFormView.dataGridView_Display.Rows.Add(Resources.Outlook_16, lineContent, f_FileSize / 1024);
                             }
                         }
                         else
                         {
-                            m_objMainFormView.dataGridView_Display.Rows.Add(Resources.Outlook_16, f_FileName, (f_FileSize / 1024).ToString() + " KB", lineContent);
+                            m_objMainFormView.dataGridView_Display.Rows.Add(Resources.Outlook_16, lineContent, f_FileSize / 1024);
                         }
                     }
                     lineContent = reader.ReadLine();
