@@ -358,7 +358,9 @@ namespace TORTEZA.SysMessagingItems
     public class Mail : GenericMessageItem
     {
         public MailID m_objMailID;
-        public string m_strFolderPath;
+        /// The same folder path as FolderPath: the MSG and OLM readers set this name, the OLK
+        /// readers FolderPath, and the writer reads both.
+        public string m_strFolderPath { get { return FolderPath; } set { FolderPath = value; } }
         public string m_strEMLFilePath { get; set; }
         public string ConversationTopic { get; set; }
         public string SentOnBehalfOfName { get; set; }
