@@ -2500,7 +2500,6 @@ namespace BrireNor.Model
             try
             {
                 filePath.Clear();
-                Democount = 0;
                 m_objReaderManager.ReaderList.Clear();
                 f_folderPath.Clear();
                 m_FolderList.Clear();
@@ -2516,7 +2515,8 @@ namespace BrireNor.Model
                     {
                         if (m_IsDemoVersion)
                         {
-                            // Each scan takes at most PST_OLK_DemoLimit files (5).
+                            // Democount is not reset here, so the demo cap of PST_OLK_DemoLimit
+                            // files (5) counts across repeated scans.
                             if (Democount < PST_OLK_DemoLimit)
                             {
                                 string fileName = (string)dgvRow.Cells[1].Value;
