@@ -1861,7 +1861,7 @@ namespace BrireNor.Model
                             else
                             {
                                 if (UserInput.Democount < m_DemoVersionMSG)
-                                    m_objWriterManager.EveMailFound(p_objAppointment);
+                                    m_objWriterManager.EveCalFound(p_objAppointment);
                                 else
                                     m_objReader.StopProcess();
                             }
@@ -1880,8 +1880,7 @@ namespace BrireNor.Model
         }
 
         /// <summary>
-        /// Contacts filter on the date of CreationTime, ends inclusive. In the OLK demo branch they
-        /// are sent to EveMailFound.
+        /// Contacts filter on the date of CreationTime, ends inclusive.
         /// </summary>
         private void m_objReaderManager_eveContFound(ContactItem p_objContact)
         {
@@ -1925,7 +1924,7 @@ namespace BrireNor.Model
                             else
                             {
                                 if (UserInput.Democount < m_DemoVersionMSG)
-                                    m_objWriterManager.EveMailFound(p_objContact);
+                                    m_objWriterManager.EveContFound(p_objContact);
                                 else
                                     m_objReader.StopProcess();
                             }
@@ -1944,8 +1943,7 @@ namespace BrireNor.Model
         }
 
         /// <summary>
-        /// Journal items filter on the date of CreationTime, ends inclusive. In the OLK demo branch
-        /// they are sent to EveMailFound.
+        /// Journal items filter on the date of CreationTime, ends inclusive.
         /// </summary>
         private void m_objReaderManager_eveJrnlFound(JournalItem p_objJournal)
         {
@@ -1989,7 +1987,7 @@ namespace BrireNor.Model
                             else
                             {
                                 if (UserInput.Democount < m_DemoVersionMSG)
-                                    m_objWriterManager.EveMailFound(p_objJournal);
+                                    m_objWriterManager.EveJrnlFound(p_objJournal);
                                 else
                                     m_objReader.StopProcess();
                             }
@@ -2008,8 +2006,7 @@ namespace BrireNor.Model
         }
 
         /// <summary>
-        /// Tasks filter on the date of CreationTime, ends inclusive. In the OLK demo branch they
-        /// are sent to EveMailFound.
+        /// Tasks filter on the date of CreationTime, ends inclusive.
         /// </summary>
         private void m_objReaderManager_eveTskFound(TaskItem p_objTask)
         {
@@ -2053,7 +2050,7 @@ namespace BrireNor.Model
                             else
                             {
                                 if (UserInput.Democount < m_DemoVersionMSG)
-                                    m_objWriterManager.EveMailFound(p_objTask);
+                                    m_objWriterManager.EveTaskFound(p_objTask);
                                 else
                                     m_objReader.StopProcess();
                             }
@@ -2072,8 +2069,7 @@ namespace BrireNor.Model
         }
 
         /// <summary>
-        /// Distribution lists filter on the date of CreationTime, ends inclusive. In the OLK demo
-        /// branch they are sent to EveMailFound.
+        /// Distribution lists filter on the date of CreationTime, ends inclusive.
         /// </summary>
         private void m_objReaderManager_eveDistListFound(DistListItem p_objDistList)
         {
@@ -2117,7 +2113,7 @@ namespace BrireNor.Model
                             else
                             {
                                 if (UserInput.Democount < m_DemoVersionMSG)
-                                    m_objWriterManager.EveMailFound(p_objDistList);
+                                    m_objWriterManager.EveDistListItemFound(p_objDistList);
                                 else
                                     m_objReader.StopProcess();
                             }
