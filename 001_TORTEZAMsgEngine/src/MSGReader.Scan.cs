@@ -76,7 +76,9 @@ namespace TORTEZA.MsgEngine
 
                 List<string> t_lstFolders = new List<string>();
                 t_lstFolders.Add(m_strSourcePath);
-                t_lstFolders.AddRange(Directory.GetDirectories(m_strSourcePath, "*", SearchOption.AllDirectories));
+                // A .msg source is its own folder, holding that one file.
+                if (Directory.Exists(m_strSourcePath))
+                    t_lstFolders.AddRange(Directory.GetDirectories(m_strSourcePath, "*", SearchOption.AllDirectories));
                 for (int i = 0; i < t_lstFolders.Count && !m_bStopProcess; i++)
                 {
                     string t_strFolderPath = t_lstFolders[i];
@@ -85,7 +87,7 @@ namespace TORTEZA.MsgEngine
                     Folder t_objFolder = new Folder(t_objFolderID, m_Mailbox.m_strMailboxName, t_strParentID, Path.GetFileName(t_strFolderPath));
                     t_objFolder.m_FolderType = FolderType.MESSAGE;
                     t_objFolder.m_folderPath = getFolderPath(t_strFolderPath);
-                    t_objFolder.FolderItemCount = Directory.GetFiles(t_strFolderPath, "*.msg").Length;
+                    t_objFolder.FolderItemCount = File.Exists(t_strFolderPath) ? 1 : Directory.GetFiles(t_strFolderPath, "*.msg").Length;
 
                     m_ScannedFolders[t_objFolderID.GetUniqueFolderID()] = new ScannedFolder();
                     DataRow drWriteRow = m_dTblFolders.NewRow();
@@ -221,7 +223,7 @@ namespace TORTEZA.MsgEngine
             m_strFolderId = p_objFolderIds;
             try
             {
-                string[] t_arrFiles = Directory.GetFiles(p_objFolderIds.m_strFolderID, "*.msg");
+                string[] t_arrFiles = File.Exists(p_objFolderIds.m_strFolderID) ? new[] { p_objFolderIds.m_strFolderID } : Directory.GetFiles(p_objFolderIds.m_strFolderID, "*.msg");
                 Array.Sort(t_arrFiles, StringComparer.OrdinalIgnoreCase);
                 foreach (string t_strMsgFilePath in t_arrFiles)
                 {

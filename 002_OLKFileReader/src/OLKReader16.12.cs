@@ -19,7 +19,7 @@ namespace OLKFileReader
     internal partial class OLKReader16 : OlkHelper, IOLKReader, IReader2, IReader
     {
         /// <summary>
-        /// Names the mailbox after the scanned folder or file and announces it.
+        /// Names the mailbox after the scanned folder or file, gives it its own id and announces it.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void raiseMailboxFoundEvent()
@@ -27,6 +27,7 @@ namespace OLKFileReader
             try
             {
                 m_strMailBoxName = m_StrFileName;
+                m_strMailBoxID = Guid.NewGuid().ToString();
                 Mailbox objMailbox = new Mailbox();
                 objMailbox.m_objMailboxID = new MailboxID(m_strReaderID, m_strMailBoxID);
                 objMailbox.m_strMailboxName = m_strMailBoxName;

@@ -186,6 +186,20 @@ namespace BrireNor.Tests
         }
 
         [Fact]
+        public void ListFile_MsgFilesAreReadEachAsItsOwnSource()
+        {
+            string list = Path.Combine(m_Dir, "list.txt");
+            File.WriteAllLines(list, new[] { NewMsg(m_Dir, "a.msg", "A", "a.pdf"), NewMsg(m_Dir, "b.msg", "B", "b.txt") });
+            m_Form.rdoMSG.Checked = true;
+            m_Form.m_objMainFormPresenter.AddCSVFile(list);
+            OnWorker(m_Manager.MergeJoin);
+
+            OnWorker(() => ExtractAll(new CheckItemType { bCkhMail = true }, new DataTable()));
+
+            Assert.Equal(new[] { "a/a.pdf", "b/b.txt" }, Files());
+        }
+
+        [Fact]
         public void SelectedFolders_AreTheOnlyOnesExtracted()
         {
             string src = Path.Combine(m_Dir, "src");
@@ -234,6 +248,74 @@ namespace BrireNor.Tests
             ExtractAll(new CheckItemType { bCkhCalendar = true }, new DataTable());
 
             Assert.Empty(Files());
+        }
+
+        #endregion
+
+        #region PST / OST / BAK
+
+        // Stores of the npm package pst-extractor, which the test project's build unpacks into
+        // pst-extractor/ beside this file.
+        private static readonly string PstTestData = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory,
+            "..", "..", "tests", "BrireNor.Tests", "pst-extractor", "example", "testdata"));
+
+        private void AddPstFileAndScan(string p_File)
+        {
+            m_Form.rdoPST.Checked = true;
+            m_Form.m_objMainFormPresenter.AddFile(p_File);
+            OnWorker(m_Manager.MergeJoin);
+        }
+
+        private void ExtractFolder(string p_FolderPath)
+        {
+            m_Form.rdoMergeSelectedFolders.Checked = true;
+            OnWorker(() => m_Manager.ExtractAttachmentStart(new ArrayList { p_FolderPath }, m_Manager.f_folderPath, new CheckItemType { bCkhMail = true }, new DataTable()));
+        }
+
+        [Fact]
+        public void Ost_ScanFillsTheTree_AndTheInboxAttachmentsAreSaved()
+        {
+            string ost = Path.Combine(m_Dir, "test.ost");
+            File.Copy(Path.Combine(PstTestData, "pstextractortest@outlook.com.ost"), ost);
+            AddPstFileAndScan(ost);
+
+            // The window lists a checked folder by its node's path below "Root".
+            TreeNode mailbox = m_Form.tveFolderList.Nodes[0].Nodes[0];
+            Assert.Equal("test.ost", mailbox.Text);
+            TreeNode root = mailbox.Nodes.Cast<TreeNode>().Single(n => n.Text == "Root - Mailbox");
+            string inbox = root.Nodes.Cast<TreeNode>().Single(n => n.Text == "Inbox").FullPath.Substring("Root\\".Length);
+            Assert.Contains(inbox, m_Manager.f_folderPath.Cast<string>());
+            ExtractFolder(inbox);
+
+            foreach (string name in new[] { "text.txt", "Clinometer Usage.pdf" })
+                Assert.Equal(File.ReadAllBytes(Path.Combine(PstTestData, "attachments", name)), File.ReadAllBytes(Path.Combine(m_Dest, "test", "Inbox", name)));
+            Assert.EndsWith(",22,22,0", Report("Export", "test.ost")[1]);
+        }
+
+        [Theory]
+        [InlineData("mail.pst")]
+        [InlineData("mail.bak")]
+        public void Pst_TheTopOfPersonalFoldersIsLeftOutOfTheSavedPath(string p_Name)
+        {
+            string pst = Path.Combine(m_Dir, p_Name);
+            File.Copy(Path.Combine(PstTestData, "enron.pst"), pst);
+            AddPstFileAndScan(pst);
+
+            ExtractFolder(p_Name + @"\Top of Personal Folders\lokay-m\MLOKAY (Non-Privileged)\Systems");
+
+            Assert.Equal(new[] { "mail/lokay-m/MLOKAY (Non-Privileged)/Systems/envision_printing.doc", "mail/lokay-m/MLOKAY (Non-Privileged)/Systems/Navigating eRequest.doc" }, Files());
+        }
+
+        [Fact]
+        public void TruncatedPst_GivesAnEmptyTree()
+        {
+            string pst = Path.Combine(m_Dir, "broken.pst");
+            byte[] store = File.ReadAllBytes(Path.Combine(PstTestData, "enron.pst"));
+            File.WriteAllBytes(pst, store.Take(store.Length / 2).ToArray());
+            AddPstFileAndScan(pst);
+
+            Assert.Empty(m_Manager.f_folderPath);
+            Assert.Empty(m_Form.tveFolderList.Nodes);
         }
 
         #endregion
@@ -379,16 +461,16 @@ namespace BrireNor.Tests
         }
 
         [Fact]
-        public void DemoLimit_Saves25AttachmentsPerSourceFile()
+        public void DemoLimit_Saves25AttachmentsInAll()
         {
             Extract(NewMail("Report", Enumerable.Range(1, 30).Select(i => File_(i + ".pdf", 10)).ToArray()));
             Assert.Equal(25, Files().Length);
 
-            // The next source file starts its own count.
+            // The next source file saves nothing more: the limit covers the whole run.
             m_Manager.fileCount++;
             m_Manager.m_objWriterManager.EveFolderFound(m_Folder);
             Extract(NewMail("Other", File_("31.pdf", 10)));
-            Assert.Equal(26, Files().Length);
+            Assert.Equal(25, Files().Length);
         }
 
         #endregion

@@ -36,9 +36,8 @@ namespace BrireNor.Model
         private bool m_PathChanged = false;
         private DataTable m_DupItemsDataTable = new DataTable();
 
-        // Attachments saved from the current source file (the demo limit counts these).
+        // Attachments saved in the whole run (the demo limit counts these).
         public static int ExpItmCnt = 0;
-        private int m_iFileCount = -1;
         // Per folder: attachments seen, saved and failed; the batch manager reports and resets them.
         public int TotalAttachmentCnt = 0;
         public int ExportAttachCnt = 0;
@@ -135,12 +134,6 @@ namespace BrireNor.Model
             {
                 destinationPath = m_objBatchOSTManager.m_destinationPath + "\\" + Path.GetFileNameWithoutExtension(m_objBatchOSTManager.m_FileNameReport);
                 m_MailBoxName = p_objFolder.m_strMailboxName;
-                // Each source file starts its own count (the demo saves 25 attachments per file).
-                if (m_iFileCount != m_objBatchOSTManager.fileCount)
-                {
-                    m_iFileCount = m_objBatchOSTManager.fileCount;
-                    ExpItmCnt = 0;
-                }
             }
             catch (Exception ex)
             {

@@ -167,6 +167,11 @@ namespace BrireNor.View
                     m_objMainFormPresenter.AddFile((string)row["File Path"]);
             }
             m_objMainFormPresenter.EnableRemovebtns();
+            if (m_objMainFormPresenter.fileAlredyAdded)
+            {
+                SysFramework.Tools.SysUtil.ShowAlert(MessageClass.strAppTitle, "Few added files are already exist in the list. Duplicate files will be skipped.", SysFramework.Tools.Choice.Ok, SysFramework.Tools.IconType.Warning);
+                m_objMainFormPresenter.fileAlredyAdded = false;
+            }
             Close();
         }
 
