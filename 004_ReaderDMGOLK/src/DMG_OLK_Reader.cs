@@ -426,7 +426,7 @@ namespace Reader_DMG_OLK
         }
         public Guid GetReaderGuid()
         {
-            throw new System.NotImplementedException();
+            return m_ReaderGuid;
         }
         public string GetReaderSubType()
         {

@@ -208,7 +208,7 @@ namespace BrireNor
             if (UserInput.ISOLM)
                 return "OLM Files (*.olm)|*.olm";
             if (UserInput.ISOLK)
-                return "OLK Message Files|*.olk15Message;*.olk14Message;*.olk15MsgSource";
+                return "OLK Message Files and DMG Images|*.olk15Message;*.olk14Message;*.olk15MsgSource;*.dmg";
             return "Outlook Data Files (*.pst;*.ost;*.bak)|*.pst;*.ost;*.bak";
         }
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Data;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -21,7 +22,7 @@ namespace BrireNor.Tests
     /// The Outlook-for-Mac record readers (002) as the program reaches them: an OLK folder scanned
     /// and extracted through MainForm and BatchOSTManager (run under Xvfb, DISPLAY set), then the
     /// reading rules through DMG_OLK_ReaderFactory (004) and IReader2. Inputs are record files laid
-    /// out as the readers parse them.
+    /// out as the readers parse them, and an HFS+ image of them made with xorriso.
     /// </summary>
     public class OlkReaderTests : IDisposable
     {
@@ -60,6 +61,36 @@ namespace BrireNor.Tests
 
             Assert.Equal(new[] { "Data\\Inbox", "Data\\Other" }, strFolders);
             AssertAttachmentsWritten();
+        }
+
+        [Fact]
+        public void DmgImageOfBothStoresIsScannedAndExtractedByTheProgram()
+        {
+            WriteOlk14Store();
+            WriteOlk15Store();
+            string strImage = Path.Combine(m_strDir, "store.dmg");
+            Process.Start(new ProcessStartInfo("xorriso", "-as mkisofs -quiet -hfsplus -R -J -o \"" + strImage + "\" \"" + m_strDir + "\"") { UseShellExecute = false }).WaitForExit();
+
+            string[] strFolders = ScanAndExtractInTheProgram(strImage);
+
+            Assert.Equal(new[] { "Data Records\\Inbox", "Data Records\\Other", "Data\\Inbox", "Data\\Other" }, strFolders);
+            string strOut = Path.Combine(m_strDir, "out");
+            string[] strFiles = Directory.GetFiles(strOut, "*.txt", SearchOption.AllDirectories).Select(f => f.Substring(strOut.Length + 1) + ": " + File.ReadAllText(f)).OrderBy(f => f, StringComparer.Ordinal).ToArray();
+            Assert.Equal(new[] { "store/Data Records/Inbox/plan.txt: second attachment", "store/Data Records/Inbox/report.txt: first attachment", "store/Data/Inbox/plan.txt: second attachment", "store/Data/Inbox/report.txt: first attachment" }, strFiles);
+        }
+
+        [Fact]
+        public void TwoOlkStoresEachWriteOnlyTheirOwnAttachmentsOnce()
+        {
+            WriteOlk14Store();
+            WriteOlk15Store();
+
+            // "Data Records" holds the other source's name "Data".
+            ScanAndExtractInTheProgram(Path.Combine(m_strDir, "Data Records"), Path.Combine(m_strDir, "Data"));
+
+            string strOut = Path.Combine(m_strDir, "out");
+            Assert.Equal(new[] { "Data Records/Data Records/Inbox/plan.txt", "Data Records/Data Records/Inbox/report.txt", "Data/Data/Inbox/plan.txt", "Data/Data/Inbox/report.txt" },
+                Directory.GetFiles(strOut, "*.txt", SearchOption.AllDirectories).Select(f => f.Substring(strOut.Length + 1)).OrderBy(f => f).ToArray());
         }
 
         [Fact]
@@ -158,6 +189,17 @@ namespace BrireNor.Tests
             Assert.Null(new OLKFileReaderFactory().CreateInstance(objCreateParam, "{00000000-0000-0000-0000-000000000000}"));
         }
 
+        [Fact]
+        public void TextFileNamedDmgFailsTheScan()
+        {
+            CreateParam objCreateParam = new CreateParam();
+            objCreateParam.m_strSourcePath = Path.Combine(m_strDir, "store.dmg");
+            objCreateParam.m_strDestinationPath = Path.Combine(m_strDir, "out");
+            File.WriteAllText(objCreateParam.m_strSourcePath, "not an image");
+
+            Assert.False(new DMG_OLK_ReaderFactory().CreateInstance(objCreateParam, string.Empty).Scan(new ScanParams()));
+        }
+
         #region helpers
 
         /// <summary>
@@ -202,7 +244,7 @@ namespace BrireNor.Tests
         /// Adds the store as an OLK folder on a MainForm, scans it (MergeJoin) and extracts the
         /// mails of every folder; gives the folder paths the scan registered.
         /// </summary>
-        private string[] ScanAndExtractInTheProgram(string p_strSource)
+        private string[] ScanAndExtractInTheProgram(params string[] p_strSources)
         {
             string strDest = Path.Combine(m_strDir, "out");
             WriterManager.ExpItmCnt = 0;
@@ -221,7 +263,13 @@ namespace BrireNor.Tests
                 BatchOSTManager objManager = objForm.m_objMainFormPresenter.m_objBatchOSTManager;
                 objForm.m_DestinationPath = objForm.m_ReportDestPath = objManager.m_destinationPath = strDest;
                 objForm.rdoOLK.Checked = true;
-                objForm.m_objMainFormPresenter.AddFolder(p_strSource);
+                foreach (string strSource in p_strSources)
+                {
+                    if (File.Exists(strSource))
+                        objForm.m_objMainFormPresenter.AddFile(strSource);
+                    else
+                        objForm.m_objMainFormPresenter.AddFolder(strSource);
+                }
                 objManager.MergeJoin();
                 string[] strFolders = objManager.f_folderPath.Cast<string>().OrderBy(s => s).ToArray();
                 objManager.ExtractAttachmentStart(new ArrayList(), objManager.f_folderPath, new CheckItemType { bCkhMail = true }, new DataTable());

@@ -2732,12 +2732,12 @@ namespace BrireNor.Model
                                         continue;
                                     }
 
-                                    // Only folders of this file are read: the path must contain
-                                    // the file name without extension and must not be that bare
-                                    // name. Example: "mail.pst" gives "mail"; "mail\Inbox" is
-                                    // read, and "mail" itself is not.
+                                    // Only folders of this file are read: the folder must come
+                                    // from this file's reader (sources of one name, and a DMG's
+                                    // stores named after their own folders, are told apart so) and
+                                    // its path must not be the bare file name without extension.
                                     p_FileName = Path.GetFileNameWithoutExtension(p_FileName);
-                                    if (objFolder != null && !folderPath.Equals(p_FileName) && folderPath.Contains(p_FileName))
+                                    if (objFolder != null && !folderPath.Equals(p_FileName) && objFolder.m_objFolderID.m_objMailboxId.m_strReaderID == m_objReader.GetReaderGuid().ToString())
                                     {
                                         m_JoinedFolderCount++;
                                         m_currentFolderPath = folderPath;
