@@ -481,10 +481,12 @@ namespace BrireNor
             if (rdobtnWithinFldr.Checked)
             {
                 MessageClass.MaintainFolderHierarchy = true;
+                MessageClass.ISNoFldrHirarchy = false;
             }
             else
             {
                 MessageClass.MaintainFolderHierarchy = false;
+                MessageClass.ISNoFldrHirarchy = true;
             }
             if (chkbxIncludeExcludeOption.Checked)
             {

@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using BrireNor;
 using BrireNor.Classes;
@@ -360,12 +361,23 @@ namespace BrireNor.Tests
         }
 
         [Theory]
-        [InlineData(true, "mail/Inbox/a.pdf")]
-        [InlineData(false, "mail/a.pdf")]
-        public void Layout_KeepsTheFolderHierarchy_OrOneFolderPerSource(bool p_Hierarchy, string p_Expected)
+        [InlineData(true, false, "mail/Inbox/a.pdf")]
+        [InlineData(false, true, "mail/a.pdf")]
+        [InlineData(false, false, "mail/Inbox/a.pdf")]
+        public void Layout_KeepsTheFolderHierarchy_OrOneFolderPerSource(bool p_Hierarchy, bool p_SingleFolder, string p_Expected)
         {
-            MessageClass.MaintainFolderHierarchy = p_Hierarchy;
-            MessageClass.CreateSingleFolder = !p_Hierarchy;
+            // The choice is taken as the options page's Next button takes it. With no item type
+            // ticked the button stops at its alert, which a timer closes.
+            m_Form.rdobtnWithinFldr.Checked = p_Hierarchy;
+            m_Form.ChkBCreateSingleFldr.Checked = p_SingleFolder;
+            foreach (CheckBox itemType in new[] { m_Form.chbMailFilter, m_Form.ckbCalFilter, m_Form.chbTaskFilter, m_Form.chbContactsFilter, m_Form.chbJournalFilter })
+                itemType.Checked = false;
+            using (Timer closeAlert = new Timer { Interval = 50 })
+            {
+                closeAlert.Tick += (sender, e) => Application.OpenForms.Cast<Form>().Where(f => f != m_Form).ToList().ForEach(f => f.Close());
+                closeAlert.Start();
+                typeof(MainForm).GetMethod("btnNextafterFilter_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(m_Form, new object[] { null, EventArgs.Empty });
+            }
 
             Extract(NewMail("Report", File_("a.pdf", 10)));
 
