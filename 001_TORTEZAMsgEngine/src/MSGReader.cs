@@ -69,8 +69,8 @@ namespace TORTEZA.MsgEngine
                     t_journalObj.SenderName = p_chilkatMailObj.FromName;
 
                     // X-Priority is lower-cased and stripped of spaces before matching, so "2
-                    // (High)" matches "2(high)". Values 1 and 2 give 2, 3 gives 3, 4 and 5 give 0,
-                    // and any other text gives 3. When the header is missing, Importance keeps its
+                    // (High)" matches "2(high)". Values 1 and 2 give 2, 3 gives 1, 4 and 5 give 0,
+                    // and any other text gives 1. When the header is missing, Importance keeps its
                     // default.
                     string t_szOutlookImportance = p_chilkatMailObj.GetHeaderField("X-Priority");
                     if (!string.IsNullOrEmpty(t_szOutlookImportance))
@@ -93,7 +93,7 @@ namespace TORTEZA.MsgEngine
                             case "3(normal)":
                             case "3":
                             case "normal":
-                                t_journalObj.Importance = 3;
+                                t_journalObj.Importance = 1;
                                 break;
                             case "4(low)":
                             case "4":
@@ -106,7 +106,7 @@ namespace TORTEZA.MsgEngine
                                 t_journalObj.Importance = 0;
                                 break;
                             default:
-                                t_journalObj.Importance = 3;
+                                t_journalObj.Importance = 1;
                                 break;
                         }
                     }
@@ -343,10 +343,10 @@ namespace TORTEZA.MsgEngine
                             if (m_objMail != null)
                             {
 
-                                // Recursion converts the embedded message with the same filter and
-                                // target number. The nested call disposes m_objMail, and the
+                                // Recursion converts the whole embedded message with the same
+                                // filter. The nested call disposes m_objMail, and the
                                 // finally below disposes it again.
-                                setJournalPropertyByChilkatMail(ref m_objEmailItem, m_objMail, p_IsApplyAttachmentFilter, pIsGetAttachment, pAttachmentnumber);
+                                setJournalPropertyByChilkatMail(ref m_objEmailItem, m_objMail, p_IsApplyAttachmentFilter, false, 0);
                             }
                             if (m_ScamParams != null && m_ScamParams.m_objGetParams != null && m_ScamParams.m_objGetParams.AttachFilter != null
                                 && m_ScamParams.m_objGetParams.AttachFilter.ExcludeAll && p_IsApplyAttachmentFilter == true)
@@ -494,10 +494,10 @@ namespace TORTEZA.MsgEngine
                     finally { t_paramFileInfo = null; }
                 }
 
-                // m_strViewType is not null-checked here, unlike in
+                // m_strViewType is null-checked here, as in
                 // setJournalPropertyByChilkatMail. Notes are recorded only for folders already
                 // present in m_ScannedFolders, and a duplicate ID is ignored.
-                if (t_JournalMailItem != null && m_strViewType.Equals("Folder Explorer"))
+                if (t_JournalMailItem != null && m_strViewType != null && m_strViewType.Equals("Folder Explorer"))
                 {
                     string t_uniqueMailIdentiy = t_JournalMailItem.Note_ID.GetUniqueID();
                     if (m_ScannedFolders.ContainsKey(t_JournalMailItem.Note_ID.m_objFolderID.GetUniqueFolderID()))
