@@ -1072,7 +1072,7 @@ namespace OLKFileReader
                     tempList.Insert(numCountRcd++, objRecordInfomation);
                     brArr.BaseStream.Position += 2;//FFH
                 }
-                while (brArr.BaseStream.Position == p_HeaderSize);
+                while (brArr.BaseStream.Position < p_HeaderSize);
             }
             catch (Exception excep)
             {
