@@ -606,11 +606,12 @@ namespace OLKFileReader
             string strResult = string.Empty;
             try
             {
+                HashSet<string> visitedIds = new HashSet<string>();
                 while (true)
                 {
                     // Stops at the "-2" marker or at any ID missing from the table, so an unknown
                     // parent ends the path without an error.
-                    if (p_strFolderId == "-2" || !f_objHshTable.ContainsKey(p_strFolderId) == true)
+                    if (p_strFolderId == "-2" || !f_objHshTable.ContainsKey(p_strFolderId) == true || !visitedIds.Add(p_strFolderId))
                     {
                         break;
                     }
@@ -1151,10 +1152,10 @@ namespace OLKFileReader
             {
                 // The value is formatted as hex and parsed back as hex, which gives the same
                 // number. A fixed offset is then subtracted, and the result is added as
-                // milliseconds after 1970-01-01 UTC.
+                // seconds after 1970-01-01 UTC.
                 long j = ParseHexString_toticks(unixTime.ToString("x"));
                 DateTime utcTime = new DateTime(1970, 01, 01, 00, 00, 00, DateTimeKind.Utc);
-                reture = utcTime.AddMilliseconds(j);
+                reture = utcTime.AddSeconds(j);
             }
             catch (Exception ex)
             {
