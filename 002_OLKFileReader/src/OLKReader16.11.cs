@@ -85,7 +85,7 @@ namespace OLKFileReader
             {
                 // Forensic mode switches on message export for this and every later call, because
                 // the flag is a field that is only ever set to true here.
-                if (p_objGetParams.EnumMode.Equals(TORTEZA.MailExaminerCommon.Mode.Forensic))
+                if (p_objGetParams != null && p_objGetParams.EnumMode.Equals(TORTEZA.MailExaminerCommon.Mode.Forensic))
                 {
                     blIscreateEml = true;
                 }
