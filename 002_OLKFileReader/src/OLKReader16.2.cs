@@ -974,6 +974,13 @@ namespace OLKFileReader
             catch (Exception)
             {
             }
+            finally
+            {
+                if (br != null)
+                {
+                    br.Close();
+                }
+            }
             return dt;
 
         }
