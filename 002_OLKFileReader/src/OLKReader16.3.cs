@@ -832,6 +832,7 @@ namespace OLKFileReader
                         {
                             case (byte)0x3://32-bit Integer
                                 {
+                                    long recordStart = reader.BaseStream.Position;
                                     try
                                     {
                                         // Four bytes are read only for identifier 0 or 0x52. The
@@ -850,6 +851,7 @@ namespace OLKFileReader
                                     {
                                         m_objLogger.Error(err.StackTrace);
                                     }
+                                    reader.BaseStream.Position = recordStart + objRobj.Size;
                                 }
                                 break;
 
