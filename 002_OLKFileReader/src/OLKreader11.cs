@@ -249,7 +249,7 @@ namespace OLKFileReader
 
         /// <summary>
         /// Reads one category file and records its number-to-name pair in m_dicCategories. Errors
-        /// are logged and the file is skipped; the stream is not closed here.
+        /// are logged and the file is skipped; the stream is closed either way.
         /// </summary>
         private void readCategory(String p_StringFilePath)
         {
@@ -367,6 +367,13 @@ namespace OLKFileReader
             {
                 m_objLogger.Error(p_objEx.Message);
                 m_objLogger.Error(p_objEx.StackTrace.ToString());
+            }
+            finally
+            {
+                if (p_ObjBr != null)
+                {
+                    p_ObjBr.Close();
+                }
             }
         }
 
