@@ -98,6 +98,8 @@ namespace TORTEZA.OLMReader
                             }
                         }
                     }
+                    else
+                        break;
                 }
                 #endregion
                 #region Second Loop
@@ -106,7 +108,7 @@ namespace TORTEZA.OLMReader
                     l_lPosition = startPos;
                     isEndFound = false;
                     bool isEnd = false;
-                    while ((l_lPosition + 6 <= l_structThreadParams.m_lEndChunk) && !m_bStopProcess && !isEnd)
+                    while ((l_lPosition + 6 <= l_structThreadParams.m_lTotalFileSize) && !m_bStopProcess && !isEnd)
                     {
                         if (l_lPosition - 5 > 0)
                             l_lPosition = l_lPosition - 5;
@@ -135,6 +137,8 @@ namespace TORTEZA.OLMReader
                                             l_objOffsetEntry = null;
                                             m_objDqueueWaitEvent.Set();
                                         }
+                                        isEnd = true;
+                                        break;
 
                                     }
                                     isStartFound = true;
@@ -155,6 +159,8 @@ namespace TORTEZA.OLMReader
                                 }
                             }
                         }
+                        else
+                            break;
                     }
                     if (startPos < l_structThreadParams.m_lTotalFileSize)
                     {
@@ -432,7 +438,8 @@ namespace TORTEZA.OLMReader
                 {
                     m_evtUpdatePercentage(100);
                 }
-                l_objZipFileStream.Close();
+                if (l_objZipFileStream != null)
+                    l_objZipFileStream.Close();
                 l_objZipFileStream = null;
                 l_objOffsetEntry = null;
                 l_strMethod = null;
