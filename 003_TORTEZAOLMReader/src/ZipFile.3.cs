@@ -354,8 +354,21 @@ namespace TORTEZA.OLMReader
                             m_objLogFile.LogError(CLASS_NAME, functionName + "[inside 2nd for loop]", exp);
                         }
                     }//Exceptional parsing
-                    // The split path returns here, so the contacts it produced are never
-                    // registered in the folder-wise list below.
+                    // The split path registers its entry in the folder-wise list here and returns.
+                    ZipFileObjectEntry objSplitEntry = new ZipFileObjectEntry(m_objContactXML, null, objFolderId, objUniqueIDVsPosition);
+                    if (m_objFolderWiseList.ContainsKey(objFolderId.m_strFolderID))
+                    {
+                        m_objFolderWiseList[objFolderId.m_strFolderID].m_objListContact.Add(m_objContactXML.FileName, objSplitEntry);
+                    }
+                    else
+                    {
+                        objTemp = new ObjectList();
+                        objTemp.folderType = FolderType.Contact;
+                        objTemp.m_objListContact.Add(m_objContactXML.FileName, objSplitEntry);
+                        m_objFolderWiseList.Add(objFolderId.m_strFolderID, objTemp);
+                        objTemp = null;
+                    }
+                    objSplitEntry = null;
                     return;
                 }
 
@@ -550,7 +563,7 @@ namespace TORTEZA.OLMReader
                                 // split chunk in turn. Every chunk whose list is long enough
                                 // overwrites the same contact item.
                                 XmlNode objContactNode = objList.Item(nRecordNo - 1);
-                                p_objContact.Contact_ID = objTempContactId;
+                                p_objContact.Contact_ID = p_objContactId;
                                 this.ProcessingSingleNode(objContactNode, ref p_objContact);
                                 objContactNode = null;
                             }
@@ -581,9 +594,8 @@ namespace TORTEZA.OLMReader
                     strUniqueId = null;
 
                     XmlNode objContactNode = objList.Item(nRecordNo - 1);
-                    // objTempContactId is never assigned in this method, so Contact_ID is set to
-                    // null here.
-                    p_objContact.Contact_ID = objTempContactId;
+                    // The requested contact ID is kept on the returned item.
+                    p_objContact.Contact_ID = p_objContactId;
                     this.ProcessingSingleNode(objContactNode, ref p_objContact);
                     objContactNode = null;
                 }
