@@ -607,6 +607,7 @@ namespace TORTEZA.OLMReader
             {
                 try
                 {
+                    m_strTimeToReturn = "+00.00";
                     m_strZone = RetrieveProperties("OPFCalendarEventCopyTimeZone", oCalendarElement);
                     try
                     {
@@ -644,9 +645,8 @@ namespace TORTEZA.OLMReader
                     {
                         // For a zone such as "(UTC-05:00) Eastern Time", characters 4 to 9 give
                         // "-05:00". A string shorter than ten characters throws here.
-                        // m_strTimeToReturn is a field, so in that case it keeps the value from
-                        // the previous appointment, and the start and end times below are read
-                        // with that offset.
+                        // In that case m_strTimeToReturn keeps the UTC value set above, and the
+                        // start and end times below are read with that offset.
                         m_strTimeToReturn = m_strZone.Substring(4, 6);
 
                         m_objLogFile.LogError(CLASS_NAME, " === m_strTimeToReturn is :- " + m_strTimeToReturn, "");
