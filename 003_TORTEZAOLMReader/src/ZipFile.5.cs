@@ -129,6 +129,7 @@ namespace TORTEZA.OLMReader
                         p_objWeekDay = WeekDays.Sunday;
                         break;
                     case "allday":
+                    case "alldays":
                         p_objWeekDay = WeekDays.AllDay;
                         break;
                     case "weekdays":
