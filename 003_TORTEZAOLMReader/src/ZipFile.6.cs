@@ -620,20 +620,20 @@ namespace TORTEZA.OLMReader
                     // readHeaderDateValues already converts to local time and returns
                     // DateTime.MinValue text on failure, so Convert.ToDateTime below always
                     // receives a parseable string.
-                    p_objTaskItem.StartDate = zone.ToLocalTime(Convert.ToDateTime(readHeaderDateValues("OPFTaskCopyStartDateTime", taskElement)));
+                    p_objTaskItem.StartDate = Convert.ToDateTime(readHeaderDateValues("OPFTaskCopyStartDateTime", taskElement));
                 }
                 if (RetrieveProperties("OPFTaskCopyCompletedDateTime", taskElement) != "")
                 {
                     // A completed date is the only thing that marks the task complete. Without it,
                     // Complete and Status keep their defaults.
-                    p_objTaskItem.DateCompleted = zone.ToLocalTime(Convert.ToDateTime(readHeaderDateValues("OPFTaskCopyCompletedDateTime", taskElement)));
+                    p_objTaskItem.DateCompleted = Convert.ToDateTime(readHeaderDateValues("OPFTaskCopyCompletedDateTime", taskElement));
                     p_objTaskItem.Complete = true;
                     p_objTaskItem.Status = Status.Completed;
                 }
 
                 if (RetrieveProperties("OPFTaskCopyDueDateTime", taskElement) != "")
                 {
-                    p_objTaskItem.DueDate = zone.ToLocalTime(Convert.ToDateTime(readHeaderDateValues("OPFTaskCopyDueDateTime", taskElement)));
+                    p_objTaskItem.DueDate = Convert.ToDateTime(readHeaderDateValues("OPFTaskCopyDueDateTime", taskElement));
                 }
 
                 // The value is read before the switch, so a conversion failure here is caught by
@@ -667,7 +667,7 @@ namespace TORTEZA.OLMReader
 
                 if (RetrieveProperties("OPFTaskCopyReminderTime", taskElement) != "")
                 {
-                    p_objTaskItem.ReminderTime = zone.ToLocalTime(Convert.ToDateTime(readHeaderDateValues("OPFTaskCopyReminderTime", taskElement)));
+                    p_objTaskItem.ReminderTime = Convert.ToDateTime(readHeaderDateValues("OPFTaskCopyReminderTime", taskElement));
                 }
 
                 string strFinalCategories = "";
