@@ -583,7 +583,7 @@ namespace TORTEZA.OLMReader
                                     p_objAttachmentPath.Add(strEntityKey);
                                 }
                             }
-                            else { break; }
+                            else { continue; }
 
                             if (item.Attributes["OPFAttachmentName"] != null)
                             {
