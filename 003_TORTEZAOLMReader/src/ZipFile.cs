@@ -641,13 +641,14 @@ namespace TORTEZA.OLMReader
             catch (Exception Ex)
             {
                 m_objLogFile.LogError(CLASS_NAME, strMethodName, Ex);
+                return false;
             }
             finally
             {
                 strMethodName = null;
             }
             // A stop request reports failure even when the scan itself ran to the end, and an
-            // exception above still returns true unless a stop was requested.
+            // exception above returns false.
             if (m_bStopProcess)
                 {
                     return false;
