@@ -448,8 +448,8 @@ namespace Reader_DMG_OLK
         /// A source that is a directory, or whose extension contains "olk", is read directly by a
         /// single inner reader. Any other source is treated as a disk image. The image is first
         /// extracted by the storage reader into the destination folder, and then one inner reader
-        /// is started for each extracted Data folder. Returns false only when an inner scan or the
-        /// extraction reports failure. Exceptions are logged and the method still returns true.
+        /// is started for each extracted Data folder. Returns false when an inner scan or the
+        /// extraction reports failure, or when an exception is logged.
         /// </summary>
         public bool Scan(MailExaminerCommon.ScanParams p_objScanParams)
         {
@@ -574,12 +574,11 @@ namespace Reader_DMG_OLK
                                     p_objCreateInstanceParams.m_ParentWrapperReaderID = m_ReaderGuid;
 
                                     m_IReaderObj = ((IReaderFactory2)l_ReaderFactory).CreateInstance(p_objCreateInstanceParams, strReaderinterface);
-                                    if (m_ListOfOLKFilePath.ContainsKey(m_ReaderGuid.ToString()))
+                                    if (m_ListOfOLKFilePath.ContainsKey(item.Key))
                                     {
-                                        // This overwrites objFileProp with this reader's own array
-                                        // while the loop goes on indexing it. The index only lines
-                                        // up when the entry being walked is this reader's own.
-                                        m_ListOfOLKFilePath.TryGetValue(m_ReaderGuid.ToString(), out objFileProp);
+                                        // This reads back the array of the entry being walked, so
+                                        // the index always points at the store being scanned.
+                                        m_ListOfOLKFilePath.TryGetValue(item.Key, out objFileProp);
                                         objFileProp[indexFileProp].m_IReaderObject = m_IReaderObj;
                                         objFileProp[indexFileProp].isScaningDone = true;
 
@@ -604,6 +603,7 @@ namespace Reader_DMG_OLK
             {
                 m_objLogger.Error(ex.Message);
                 m_objLogger.Error(ex.StackTrace.ToString());
+                return false;
             }
             return true;
         }
@@ -1418,12 +1418,14 @@ namespace Reader_DMG_OLK
                 this.eGetMail((SysMessaging.Mail)p_obj);
 
             m_MsgCnt++;
-            // Same 10..100 progress mapping as the other item handlers, but there is no try/catch
-            // here, so a zero m_AllmsgCount throws back into the inner reader after the mail has
-            // been forwarded.
-            iPercent = (short)(((m_MsgCnt * 90) / m_AllmsgCount) + 10);
-            if (iPercent > m_PreviousPercent)
-                updateReaderPercent(iPercent);
+            // Same 10..100 progress mapping as the other item handlers. There is no try/catch
+            // here, so progress is only computed when m_AllmsgCount is not zero.
+            if (m_AllmsgCount != 0)
+            {
+                iPercent = (short)(((m_MsgCnt * 90) / m_AllmsgCount) + 10);
+                if (iPercent > m_PreviousPercent)
+                    updateReaderPercent(iPercent);
+            }
         }
         /// <summary>
         /// This method gets fired when it encounters any Mailbox. 
