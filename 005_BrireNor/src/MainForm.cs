@@ -733,7 +733,7 @@ namespace BrireNor
                 processCompleted = true;
                 // m_ISResult is tested as false to show the success alert. It is then reset so
                 // that the next run starts from false.
-                if (processCompleted==true && m_objMainFormPresenter.m_objBatchOSTManager.m_ISResult==false)
+                if (processCompleted==true && e.Error == null && m_objMainFormPresenter.m_objBatchOSTManager.m_ISResult==false)
                 {
                     SysUtil.ShowAlert(MessageClass.strAppName, "Attachments Extracted successfully.",Choice.Ok,IconType.Warning);
                 }
