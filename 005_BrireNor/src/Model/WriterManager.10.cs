@@ -203,9 +203,9 @@ namespace BrireNor.Model
                                         if (!flag)
                                             break;
 
-                                        // A failed EmlToMsg call is only logged. The counters
-                                        // below are still incremented, so an item can count as
-                                        // exported without a .msg file.
+                                        // A failed EmlToMsg call is logged and passed on to the
+                                        // outer catch, which counts the item as failed rather
+                                        // than exported.
                                         try
                                         {
                                             msgconverter.EmlToMsg(objMail.m_strEMLFilePath, embedFilepath);
@@ -213,6 +213,7 @@ namespace BrireNor.Model
                                         catch (Exception excp)
                                         {
                                             m_objLogFile.Error(CLASS_NAME + "saveDistList->Big EmbededAtachment found=>", excp);
+                                            throw;
                                         }
 
                                         if (MessageClass.ExtractAttachmentUpTo == true)
