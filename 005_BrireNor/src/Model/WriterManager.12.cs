@@ -196,7 +196,9 @@ namespace BrireNor.Model {
                             }
                             else
                             {
-                                validDestinationFilePath = m_FinalPath + "\\CDTPL" + strFileNameNoExtension + strExtension;
+                                if (!Directory.Exists(m_FinalPath + "\\CDTPL"))
+                                    Directory.CreateDirectory(m_FinalPath + "\\CDTPL");
+                                validDestinationFilePath = m_FinalPath + "\\CDTPL\\" + strFileNameNoExtension + strExtension;
                                 DestinationFolderPath = validDestinationFilePath;
                             }
                         }
@@ -468,7 +470,6 @@ namespace BrireNor.Model {
                                     {
                                         p_FactoryClassName = node.Attributes[RdrWriXMlAttributes.ClassName].Value;
                                         p_DllName = node.Attributes[RdrWriXMlAttributes.Dll].Value;
-                                        p_DllName = strExePathParam;
                                         break;
                                     }
                                 }
