@@ -438,18 +438,20 @@ namespace BrireNor.Model
         {
             string strFile = string.Empty;
             string filepath = string.Empty;
+            string strOrigSubject = null;
             try
             {
                 if (!string.IsNullOrEmpty(f_objMailItem.Subject))
                 {
                     // Subjects longer than 100 characters are cut to their first 90, so a
                     // 150-character subject becomes 90 and one of exactly 100 stays whole. The cut
-                    // is written back onto the mail item itself, so every later reader of Subject
-                    // sees the shortened text, not just this name.
+                    // applies only while this name is built; the original Subject is put back on
+                    // the mail item before returning.
                     if (f_objMailItem.Subject.Length > 100)
                     {
                         // Substring(0, 90) is reached only when Length > 100, so the range is
                         // always in bounds and cannot throw.
+                        strOrigSubject = f_objMailItem.Subject;
                         f_objMailItem.Subject = f_objMailItem.Subject.Substring(0, 90);
                     }
                 }
@@ -582,6 +584,8 @@ namespace BrireNor.Model
             catch (Exception ex)
             {
             }
+            if (strOrigSubject != null)
+                f_objMailItem.Subject = strOrigSubject;
             return strFile;
         }
         #endregion
