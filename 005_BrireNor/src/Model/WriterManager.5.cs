@@ -194,7 +194,7 @@ namespace BrireNor.Model
                     count++;
                 }
 
-                oCreateParams.DestinationFileNameWithoutExtension = m_msgName;
+                oCreateParams.DestinationFileNameWithoutExtension = Path.GetFileNameWithoutExtension(m_strMSGFilePath);
                 oCreateParams.DestinationFolderPath = m_FinalPath1;
                 oCreateParams.objGenericMsgItem = objMail;
                 oCreateParams.ShortFolderPath = m_FinalPath;
