@@ -58,10 +58,10 @@ namespace BrireNor.Model
                     if (MessageClass.ISCatagorieWFldr)
                     {
                         // Category mode always builds from the root destination and trims
-                        // surrounding backslashes, so the caller's path in s1 is ignored for the
+                        // trailing backslashes, so the caller's path in s1 is ignored for the
                         // folder choice.
                         destinationPath = this.destinationPath;
-                        destinationPath = destinationPath.Trim(new char[] { '\\' });
+                        destinationPath = destinationPath.TrimEnd(new char[] { '\\' });
 
                         if (attachment.Extension != "" && attachment.Extension != null)
                         {
@@ -170,6 +170,7 @@ namespace BrireNor.Model
                                             catch (Exception ex)
                                             {
                                                 m_objLogFile.Error(CLASS_NAME + "2---->" + ex);
+                                                break;
                                             }
                                         }
                                     }
@@ -315,7 +316,7 @@ namespace BrireNor.Model
                                     // Embedded items get their extension appended to the cleaned
                                     // file name, for example "Invoice" and ".msg" give
                                     // "Invoice.msg"; in category mode the path below uses the name
-                                    // without the extension.
+                                    // with the extension as well.
                                     FileNameWExt = FileNm + attachment.Extension;
 
                                     PathForFile = s1 + "\\" + FileNameWExt;
@@ -323,7 +324,7 @@ namespace BrireNor.Model
 
                                     if (MessageClass.ISCatagorieWFldr)
                                     {
-                                        PathForFile = destinationPath + "\\" + FileNm;
+                                        PathForFile = destinationPath + "\\" + FileNameWExt;
                                     }
                                 }
                                 else
@@ -338,7 +339,7 @@ namespace BrireNor.Model
 
                                     if (MessageClass.ISCatagorieWFldr)
                                     {
-                                        PathForFile = destinationPath + "\\" + FileName + "_" + FileNm;
+                                        PathForFile = destinationPath + "\\" + FileName + "_" + FileNameWExt;
                                     }
                                 }
                                 embd = attachment.EmbeddedMessage;
@@ -400,10 +401,10 @@ namespace BrireNor.Model
                                         }
                                         catch (Exception ex)
                                         {
-                                            // A conversion failure is only logged; the code below
-                                            // still counts the item unless removeAttachment
-                                            // reports it as too small.
+                                            // A conversion failure is logged and passed on to the
+                                            // outer handler, which records the item as failed.
                                             m_objLogFile.Error(CLASS_NAME + "Save Calendar->Big EmbededAtachment found=>", ex);
+                                            throw;
                                         }
                                         bool HasSmallSize = false;
                                         if (MessageClass.ExtractAttachmentUpTo)
