@@ -72,7 +72,7 @@ namespace BrireNor.Model
                     if (MessageClass.ISCatagorieWFldr)
                     {
                         folderpth = destinationPath;
-                        folderpth = folderpth.Trim('\\');
+                        folderpth = folderpth.TrimEnd('\\');
                         // Extension is expected to carry its leading dot. Substring(1) drops that
                         // dot, so an extension that is only "." would give an empty folder name.
                         if (item.Extension != "" && item.Extension != null)
@@ -192,10 +192,10 @@ namespace BrireNor.Model
 
                                             catch (Exception Ex)
                                             {
-                                                // If GetFiles throws here, counter has already
-                                                // advanced and the loop runs again. A folder that
-                                                // keeps failing repeats this without end.
+                                                // If GetFiles throws here, the error is logged and
+                                                // the loop ends, reusing the existing folder.
                                                 m_objLogFile.Error(CLASS_NAME + "2---->" + Ex);
+                                                break;
                                             }
                                         }
 
@@ -212,10 +212,6 @@ namespace BrireNor.Model
                             // Without folder naming, the per-category count is seeded from the
                             // files already in the extension folder.
                             ExportCntforCatagories = Directory.GetFiles(folderpth, "*", SearchOption.TopDirectoryOnly).Length;
-
-                            // This break leaves the attachment loop after the first attachment
-                            // that reaches this path, so that attachment is not saved either.
-                            break;
                         }
                         #endregion
 
@@ -351,7 +347,7 @@ namespace BrireNor.Model
                                     itemAttachFileName = ExportFileNameRenamed(itemAttachFileName, strAttachDisplayName, destinationPath);
                                     if (MessageClass.ISCatagorieWFldr)
                                     {
-                                        itemAttachFileName = folderpth + "\\" + strFName;
+                                        itemAttachFileName = folderpth + "\\" + strAttachDisplayName;
                                     }
                                 }
                                 else
@@ -366,7 +362,7 @@ namespace BrireNor.Model
                                     itemAttachFileName = ExportFileNameRenamed(itemAttachFileName, strAttachDisplayName, destinationPath);
                                     if (MessageClass.ISCatagorieWFldr)
                                     {
-                                        itemAttachFileName = folderpth + "\\" + newFileName + "_" + orgFileName;
+                                        itemAttachFileName = folderpth + "\\" + newFileName + "_" + strAttachDisplayName;
                                     }
                                 }
                                 objEmbededMsg = item.EmbeddedMessage;
@@ -424,14 +420,14 @@ namespace BrireNor.Model
                                         }
                                         try
                                         {
-                                            // A failed EML-to-MSG conversion is only logged.
-                                            // Execution continues, and the counters below still
-                                            // record the item as exported.
+                                            // A failed EML-to-MSG conversion is logged and passed
+                                            // on, so it is counted as a failure, not as exported.
                                             objMsgConvert.EmlToMsg(objfEmbededMsg.m_strEMLFilePath, itemAttachFileName);
                                         }
                                         catch (Exception ex)
                                         {
                                             m_objLogFile.Error(CLASS_NAME + "saveJournal->Big EmbededAtachment found=>", ex);
+                                            throw;
                                         }
                                         bool extractUpto = false;
                                         if (MessageClass.ExtractAttachmentUpTo)
