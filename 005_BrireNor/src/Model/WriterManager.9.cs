@@ -79,9 +79,9 @@ namespace BrireNor.Model
                     if (MessageClass.ISCatagorieWFldr)
                     {
                         strFolderPathTmp = destinationPath;
-                        // Leading and trailing backslashes are trimmed so the "\\" joins below
-                        // never produce a doubled separator.
-                        strFolderPathTmp = strFolderPathTmp.Trim('\\');
+                        // Trailing backslashes are trimmed so the "\\" joins below never produce
+                        // a doubled separator.
+                        strFolderPathTmp = strFolderPathTmp.TrimEnd('\\');
                         if (f_objAttach.Extension != "" && f_objAttach.Extension != null)
                         {
                             // Extension carries its leading dot, so Substring(1) drops it. ".pdf"
@@ -191,6 +191,7 @@ namespace BrireNor.Model
                                             catch (Exception exp)
                                             {
                                                 m_objLogFile.Error(CLASS_NAME + "2---->" + exp);
+                                                break;
                                             }
                                         }
                                     }
@@ -358,7 +359,7 @@ namespace BrireNor.Model
                                     if (MessageClass.ISCatagorieWFldr)
                                     {
 
-                                        strRenamedFileName = strFolderPathTmp + "\\" + subject;
+                                        strRenamedFileName = strFolderPathTmp + "\\" + temp;
                                     }
 
                                 }
@@ -376,7 +377,7 @@ namespace BrireNor.Model
                                     if (MessageClass.ISCatagorieWFldr)
                                     {
 
-                                        strRenamedFileName = strFolderPathTmp + "\\" + attachmentName + "_" + subject;
+                                        strRenamedFileName = strFolderPathTmp + "\\" + attachmentName + "_" + temp;
                                     }
 
                                 }
@@ -436,7 +437,7 @@ namespace BrireNor.Model
                                         }
                                         catch (Exception)
                                         {
-
+                                            throw;
                                         }
 
                                         // The same removal rule and counter updates apply here as
