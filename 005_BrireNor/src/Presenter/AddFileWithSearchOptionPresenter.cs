@@ -241,7 +241,7 @@ namespace BrireNor.Presenter
                             }
 
                             objFileAttribute = File.GetAttributes(l_subDir);
-                            if ((objFileAttribute == (FileAttributes.Directory | FileAttributes.ReadOnly)) || (objFileAttribute == FileAttributes.Directory))
+                            if (((objFileAttribute & FileAttributes.Directory) == FileAttributes.Directory) && ((objFileAttribute & (FileAttributes.System | FileAttributes.ReparsePoint)) == 0))
                             {
                                 if (UserInput.ISStop)
                                 {
