@@ -519,12 +519,10 @@ namespace TORTEZA.MsgEngine
 
                             if (embeddedEmail != null)
                             {
-                                // The recursive call receives the same pAttachmentnumber. In
-                                // single-attachment mode the nested mail is filtered by the same
-                                // index, counted within its own attachments. The recursion
-                                // disposes embeddedEmail itself, and the finally below disposes it
-                                // again.
-                                setMailPropertyByChilkatMail(ref embeddedMail, embeddedEmail, p_IsApplyAttachmentFilter, pIsGetAttachment, pAttachmentnumber);
+                                // The recursive call converts the whole embedded mail with the
+                                // same filter. The recursion disposes embeddedEmail itself, and
+                                // the finally below disposes it again.
+                                setMailPropertyByChilkatMail(ref embeddedMail, embeddedEmail, p_IsApplyAttachmentFilter, false, 0);
                             }
 
                             // The ExcludeAll filter drops the whole nested mail but still marks
