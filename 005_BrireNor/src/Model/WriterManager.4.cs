@@ -82,7 +82,7 @@ namespace BrireNor.Model
                     if (MessageClass.ISCatagorieWFldr)
                     {
                         attachPath = destinationPath;
-                        attachPath = attachPath.Trim('\\');
+                        attachPath = attachPath.TrimEnd('\\');
                         if (varAttachment.Extension != "" && varAttachment.Extension != null)
                         {
 
@@ -216,10 +216,10 @@ namespace BrireNor.Model
                                             }
                                             catch (Exception ex)
                                             {
-                                                // An exception here leaves attachPath as it was, and
-                                                // the loop runs again with the same path; if the
-                                                // error keeps happening, the loop never ends.
+                                                // An exception here is logged and the loop ends,
+                                                // reusing the existing folder.
                                                 m_objLogFile.Error(CLASS_NAME + "2---->" + ex);
+                                                break;
                                             }
                                         }
                                     }
@@ -390,17 +390,17 @@ namespace BrireNor.Model
 
                                      string OriginalFileName = RemoveInvalidCharsFromFileName(varAttachment.FileName);
                                     // Here the extension is appended to the cleaned name, unlike
-                                    // with plain attachments. This name is used only when the path
-                                    // is too long.
+                                    // with plain attachments. This name is used when the path is
+                                    // too long and in type mode.
                                     strFileNameMD5 = OriginalFileName + varAttachment.Extension;
                                     filePath = s1 + "\\" + strFileNameMD5;
                                     filePath = ExportFileNameRenamed(filePath, strFileNameMD5, destinationPath);
                                     if (MessageClass.ISCatagorieWFldr)
                                     {
 
-                                        // In type mode the name is the cleaned name without the
-                                        // appended extension.
-                                        filePath = attachPath + "\\" + OriginalFileName;
+                                        // In type mode the name is the cleaned name with the
+                                        // appended extension as well.
+                                        filePath = attachPath + "\\" + strFileNameMD5;
 
                                     }
 
@@ -420,7 +420,7 @@ namespace BrireNor.Model
                                     if (MessageClass.ISCatagorieWFldr)
                                     {
 
-                                        filePath = attachPath + "\\" + fileName + "_" + originalFileName;
+                                        filePath = attachPath + "\\" + fileName + "_" + strFileNameMD5;
 
 
                                     }
