@@ -59,7 +59,7 @@ namespace BrireNor.Model
                     if (MessageClass.ISCatagorieWFldr)
                     {
                         destCatdirCath = destinationPath;
-                        destCatdirCath = destCatdirCath.Trim(new char[] { '\\' });
+                        destCatdirCath = destCatdirCath.TrimEnd(new char[] { '\\' });
                         if (attachment.Extension != "" && attachment.Extension != null)
                         {
                             // Substring(1) drops the first character, which is the leading dot of
@@ -170,6 +170,7 @@ namespace BrireNor.Model
                                             catch (System.Exception ex)
                                             {
                                                 m_objLogFile.Error(CLASS_NAME + "2---->" + ex);
+                                                break;
                                             }
 
                                         }
@@ -326,7 +327,7 @@ namespace BrireNor.Model
                                     pstrEmailFile = ExportFileNameRenamed(pstrEmailFile, savedFilePath44, destinationPath);
                                     if (MessageClass.ISCatagorieWFldr)
                                     {
-                                        pstrEmailFile = destCatdirCath + "\\" + attachmentfilename;
+                                        pstrEmailFile = destCatdirCath + "\\" + savedFilePath44;
                                     }
                                 }
                                 else
@@ -343,9 +344,9 @@ namespace BrireNor.Model
 
                                     if (MessageClass.ISCatagorieWFldr)
                                     {
-                                        // In the by-extension layout, the final path drops the
+                                        // In the by-extension layout, the final path keeps the
                                         // appended extension used during renaming.
-                                        pstrEmailFile = destCatdirCath + "\\" + contactName + "_" + attachmentfilename;
+                                        pstrEmailFile = destCatdirCath + "\\" + contactName + "_" + savedFilePath44;
                                     }
                                 }
 
@@ -401,13 +402,14 @@ namespace BrireNor.Model
                                         }
                                         try
                                         {
-                                            // A conversion exception is only logged, and counting
-                                            // below still runs for this attachment.
+                                            // A conversion exception is logged and passed on to the
+                                            // outer catch, which counts the attachment as failed.
                                             objConvertMessage.EmlToMsg(f_objMialItem.m_strEMLFilePath, pstrEmailFile);
                                         }
                                         catch (Exception exp)
                                         {
                                             m_objLogFile.Error(CLASS_NAME + "save contact->Big EmbededAtachment found=>", exp);
+                                            throw;
                                         }
 
                                         bool removeatt = false;
