@@ -472,6 +472,38 @@ namespace BrireNor.Tests
             Assert.Equal(1, m_Manager.m_objWriterManager.m_FailCnt);
         }
 
+        [Theory]
+        [InlineData("Calendar")]
+        [InlineData("Contact")]
+        [InlineData("Journal")]
+        [InlineData("Task")]
+        [InlineData("DistList")]
+        public void EmbeddedMail_InOtherItems_IsCountedAsFailedNotExported(string p_Kind)
+        {
+            Attachment embedded = File_("Inner", 0);
+            embedded.Extension = ".msg";
+            embedded.IsEmbeded = true;
+            embedded.EmbeddedMessage = NewMail("Inner");
+            string path = "\\Top of Personal Folders\\Inbox";
+            ArrayList attachments = new ArrayList { embedded };
+            WriterManager writer = m_Manager.m_objWriterManager;
+
+            if (p_Kind == "Calendar")
+                writer.EveCalFound(new AppointmentItem { Subject = "Outer", FolderPath = path, Attachments = attachments });
+            else if (p_Kind == "Contact")
+                writer.EveContFound(new ContactItem { Subject = "Outer", FolderPath = path, FoldePath = path, Attachments = attachments });
+            else if (p_Kind == "Journal")
+                writer.EveJrnlFound(new JournalItem { Subject = "Outer", FolderPath = path, Attachments = attachments });
+            else if (p_Kind == "Task")
+                writer.EveTaskFound(new TaskItem { Subject = "Outer", FolderPath = path, Attachments = attachments });
+            else
+                writer.EveDistListItemFound(new DistListItem { Subject = "Outer", FolderPath = path, Attachments = attachments });
+
+            Assert.Empty(Files());
+            Assert.Equal(0, writer.ExportAttachCnt);
+            Assert.Equal(1, writer.m_FailCnt);
+        }
+
         [Fact]
         public void DemoLimit_Saves25AttachmentsInAll()
         {

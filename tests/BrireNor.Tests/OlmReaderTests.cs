@@ -102,6 +102,18 @@ namespace BrireNor.Tests
         }
 
         [Fact]
+        public void AnAttachmentWithoutUrlLeavesTheNextOnesOfItsMail()
+        {
+            string strOlm = WriteOlm(
+                new Entry(ACCOUNT + "com.microsoft.__Attachments/a1", "first attachment"),
+                new Entry(ACCOUNT + "com.microsoft.__Messages/Inbox/message_00001.xml", MailXml("One", ACCOUNT + "com.microsoft.__Attachments/a1", "report.txt")
+                    .Replace("<OPFMessageCopyAttachmentList>", "<OPFMessageCopyAttachmentList><messageAttachment OPFAttachmentName=\"online.txt\"/>"), true));
+            Scan(strOlm, new GetParams());
+
+            Assert.Equal("first attachment", Encoding.UTF8.GetString(m_objAttachments.Single().AsArray));
+        }
+
+        [Fact]
         public void MailFoldersNestAndAreMappedLocalFoldersAreLowerCased()
         {
             string strOlm = WriteOlm(
