@@ -105,7 +105,7 @@ namespace BrireNor
         /// Runs on the UI thread before extraction: the progress bar starts from nothing.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void x()
+        private void ResetProgress()
         {
             processCompleted = false;
             progressBarMeregJoin.Value = 0;
@@ -116,7 +116,7 @@ namespace BrireNor
         /// Runs on the UI thread before extraction: the report of an earlier run is cleared.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void y()
+        private void ClearExportReport()
         {
             dataGridView_ExportDisplyReport.Rows.Clear();
             grpBox_ExportReport.Visible = false;

@@ -788,8 +788,8 @@ namespace BrireNor
             m_bProcessFlagStart = true;
             // Invoke runs each action on the UI thread and blocks until it returns, so both finish
             // before extraction starts on this worker thread.
-            Invoke(new Action(x));
-            Invoke(new Action(y));
+            Invoke(new Action(ResetProgress));
+            Invoke(new Action(ClearExportReport));
             // Extraction uses the folder list, the item-type flags and the date-range table as
             // they are at this moment. The UI changes them only on the filter tab, which is left
             // before the worker starts.
