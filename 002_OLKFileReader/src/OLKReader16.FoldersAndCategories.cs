@@ -609,8 +609,9 @@ namespace OLKFileReader
                 HashSet<string> visitedIds = new HashSet<string>();
                 while (true)
                 {
-                    // Stops at the "-2" marker or at any ID missing from the table, so an unknown
-                    // parent ends the path without an error.
+                    // Stops at the "-2" marker, at any ID missing from the table or at an ID
+                    // already walked, so an unknown or looping parent ends the path without an
+                    // error.
                     if (p_strFolderId == "-2" || !f_objHshTable.ContainsKey(p_strFolderId) == true || !visitedIds.Add(p_strFolderId))
                     {
                         break;
