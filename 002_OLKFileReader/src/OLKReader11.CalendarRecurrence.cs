@@ -456,13 +456,12 @@ namespace OLKFileReader
                     }
                 }
 
-                // The time zone is stored only when the column is new. Otherwise the parsed text
-                // is discarded.
+                // The column is created by the first row that needs it; every row gets its value.
                 if (!m_objDataTable.Columns.Contains(f_strColumnName))
                 {
                     m_objDataTable.Columns.Add(f_strColumnName);
-                    f_Row[f_strColumnName] = strTimeZone;
                 }
+                f_Row[f_strColumnName] = strTimeZone;
             }
             catch (Exception ex)
             {

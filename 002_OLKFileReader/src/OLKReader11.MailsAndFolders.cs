@@ -715,14 +715,12 @@ namespace OLKFileReader
                     string l_strBinaryFile = string.Empty;
                     foreach (FileInfo l_objFile in l_FileInfo)
                     {
-                        // In this branch the name is set before the number is compared. If no file
-                        // matches, the last file listed is used instead of an empty name.
-                        l_strBinaryFile = l_objFile.Name;
                         string l_strFileName = l_objFile.Name;
                         l_strFileName = l_strFileName.Substring(l_strFileName.IndexOf('_') + 1, l_strFileName.IndexOf('.') - 4);
 
                         if (int.Parse(l_strFileName) == l_intAttachFileName)
                         {
+                            l_strBinaryFile = l_objFile.Name;
                             break;
                         }
                     }

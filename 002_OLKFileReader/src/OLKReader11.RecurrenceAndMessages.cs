@@ -245,15 +245,14 @@ namespace OLKFileReader
                     }
 
                 }
-                // The value is written only when this call creates the column. If the table
-                // already has the column, the row keeps its existing value.
+                // The column is created by the first row that needs it; every row gets its value.
                 if (!m_objDataTable.Columns.Contains(f_strColumnName))
                 {
                     m_objDataTable.Columns.Add(f_strColumnName);
-                    // Each Categories constant is expected to end with ',', and TrimEnd removes
-                    // the trailing one from the joined list.
-                    f_Row[f_strColumnName] = p_strCategories.TrimEnd(',');
                 }
+                // Each Categories constant is expected to end with ',', and TrimEnd removes
+                // the trailing one from the joined list.
+                f_Row[f_strColumnName] = p_strCategories.TrimEnd(',');
             }
             catch (Exception exp)
             {              
@@ -547,7 +546,7 @@ namespace OLKFileReader
         {          
             DataTable objDataTable = null;   // and its to used to hold the query results.
             uint p_iMessageIndex = 0;
-            short p_iTotalMsgCnt = 0;
+            int p_iTotalMsgCnt = 0;
             short p_iPercentDone = 0;
             try
             {
@@ -625,11 +624,11 @@ namespace OLKFileReader
         /// </summary>
         /// <param name="f_Alldir">contains the entire folders present in the pst file</param>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private short getAllMessageCount(DirectoryInfo[] f_Alldir)
+        private int getAllMessageCount(DirectoryInfo[] f_Alldir)
         {
             // Counts every "*.olk14Message" file at the fourth directory level below f_Alldir[0].
             // If a failure interrupts the count, the partial count is returned.
-            short p_iMessageIndex = 0;
+            int p_iMessageIndex = 0;
             FileInfo[] arrayOfFileInfo = null;
             try
             {
@@ -653,7 +652,7 @@ namespace OLKFileReader
                                 String filterString = "*.olk14Message";
                                 arrayOfFileInfo = getAllFiles(dirArr[j].FullName, filterString);                  
                                
-                                p_iMessageIndex+= (short)arrayOfFileInfo.Length;
+                                p_iMessageIndex+= arrayOfFileInfo.Length;
                             }
                        
                         }
@@ -936,6 +935,7 @@ namespace OLKFileReader
                                                     objFolder.strFolderName);
                     sysFolder.m_folderPath = getFolderPath(ref m_objHshTable, objFolder.FolderId);
                     sysFolder.m_folderPath = "\\" + m_strMailBoxName + sysFolder.m_folderPath + "\\";
+                    sysEmail.FolderPath = sysFolder.m_folderPath;
                     sysFolder.m_FolderType = FolderType.Email;
                     // Starts at 1 for the mail that caused the folder to be created.
                     sysFolder.FolderItemCount = 1;

@@ -620,13 +620,12 @@ namespace OLKFileReader
                         brr.BaseStream.Position += size;
                     }
                 }
-                // Only the first time zone record sets the column. Later ones are parsed and
-                // discarded.
+                // The column is created by the first row that needs it; every row gets its value.
                 if (!m_objDataTable.Columns.Contains(f_strColumnName))
                 {
                     m_objDataTable.Columns.Add(f_strColumnName);
-                    f_Row[f_strColumnName] = timeZone;
                 }
+                f_Row[f_strColumnName] = timeZone;
 
 
             }

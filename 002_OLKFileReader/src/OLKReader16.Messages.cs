@@ -38,7 +38,7 @@ namespace OLKFileReader
 
             uint uiMsgCount = 0;
 
-            short TotalMessageCount = 0;
+            int TotalMessageCount = 0;
 
             short ilCurrentPercent = 0;
 
@@ -111,9 +111,9 @@ namespace OLKFileReader
         /// <param name="f_Alldir"></param>
         /// <returns></returns>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private  short getAllMessageCount(System.IO.DirectoryInfo[] f_Alldir)
+        private  int getAllMessageCount(System.IO.DirectoryInfo[] f_Alldir)
         {
-            short returnCount = 0;
+            int returnCount = 0;
             System.IO.FileInfo[] files = null;
             try
             {
@@ -126,7 +126,7 @@ namespace OLKFileReader
                 {
                     string strMsgFileExt = "*.olk15Message";
                     files = this.getAllFiles(f_Dir[index].FullName, strMsgFileExt);
-                    returnCount = (short)(returnCount + files.Length);
+                    returnCount = returnCount + files.Length;
                 }
             }
             catch (Exception e)
@@ -467,6 +467,7 @@ namespace OLKFileReader
                     // The path gets the same form as the known-folder branch, with the mailbox
                     // name and backslashes on both ends, for example "\Box\Recovered Folder(1)\".
                     folder.m_folderPath = "\\" + m_strMailBoxName + folder.m_folderPath + "\\";
+                    sysEmail.FolderPath = folder.m_folderPath;
                     m_objOlkFolders[folder.m_objFolderID.m_strFolderID] = folder;
                     // The folder callback fires before the mail callback below, so the host always
                     // receives a recovered folder before its first mail.

@@ -498,13 +498,12 @@ namespace OLKFileReader
                         }
                         break;
                 }
-                // The value is written only when this call creates the column. If the column
-                // already exists, the row is left unchanged.
+                // The column is created by the first row that needs it; every row gets its value.
                 if (!m_objDataTable.Columns.Contains(f_strColumnName))
                 {
                     m_objDataTable.Columns.Add(f_strColumnName);
-                    f_Row[f_strColumnName] = Status;
                 }
+                f_Row[f_strColumnName] = Status;
             }
             catch (Exception e)
             {
@@ -581,13 +580,13 @@ namespace OLKFileReader
                     }
                 }
                 // Unknown codes add nothing. If no code is known, strCur is null, TrimEnd throws,
-                // and the error is logged. As with status, the value is written only when the
-                // column is created here.
+                // and the error is logged. As with status, the column is created by the first row
+                // that needs it and every row gets its value.
                 if (!m_objDataTable.Columns.Contains(f_strColumnName))
                 {
                     m_objDataTable.Columns.Add(f_strColumnName);
-                    f_Row[f_strColumnName] = strCur.TrimEnd(',');
                 }
+                f_Row[f_strColumnName] = strCur.TrimEnd(',');
             }
             catch (Exception e)
             {
@@ -665,8 +664,8 @@ namespace OLKFileReader
                 if (!m_objDataTable.Columns.Contains(f_strColumnName))
                 {
                     m_objDataTable.Columns.Add(f_strColumnName);
-                    f_Row[f_strColumnName] = strCur.TrimEnd(',');
                 }
+                f_Row[f_strColumnName] = strCur.TrimEnd(',');
             }
             catch (Exception e)
             {

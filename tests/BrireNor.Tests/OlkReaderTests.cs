@@ -151,6 +151,30 @@ namespace BrireNor.Tests
             Scan(Path.Combine(m_strDir, "Data Records"), ScanType.Advance, lstOrder);
 
             Assert.Equal(new[] { "Data Records\\Inbox\\", "\\Data Records\\Recovered Folder(1)\\", "Lost" }, lstOrder.ToArray());
+            Assert.Equal("\\Data Records\\Recovered Folder(1)\\", m_objMails.Single().FolderPath);
+        }
+
+        [Fact]
+        public void Olk15MailOfAnUnknownFolderIsPutInTheRecoveredFolder()
+        {
+            Write15("Folders", "olk15Folder", Olk15(R(0, 3, LE(1)), R(82, 3, LE(-2)), R(2, 3, LE(2)), R(1, 0x1F, LEText("Inbox"))));
+            Write15("Messages", "olk15Message", Olk15(R(0, 3, LE(101)), R(82, 3, LE(9)), R(1, 0x1F, LEText("Lost"))));
+
+            Scan(Path.Combine(m_strDir, "Data"), ScanType.Advance);
+
+            Assert.Equal("\\Data\\Recovered Folder(1)\\", m_objMails.Single().FolderPath);
+        }
+
+        [Fact]
+        public void Olk14MailWhoseAttachmentFileIsMissingGetsNoOtherFile()
+        {
+            Write14("Folders", 1, "olk14Folder", Olk14(R(0x20, 0, BE(1)), R(3, 1, BE(0)), R(0x1F, 1, BEText("Inbox"))));
+            Write14("Messages", 1, "olk14Message", Olk14Mail(101, 1, "One", "report.txt", 9));
+            Write14("Message Attachments", 5, "olk14MsgAttach", Encoding.ASCII.GetBytes("Content-type: text/plain\r\rsomeone else's file"));
+
+            Scan(Path.Combine(m_strDir, "Data Records"), ScanType.Quick);
+
+            Assert.DoesNotContain(m_objMails.SelectMany(m => m.Attachments.Cast<Attachment>()), a => a.AsArray != null && Encoding.ASCII.GetString(a.AsArray).Contains("someone else"));
         }
 
         [Fact]
