@@ -185,6 +185,11 @@ namespace TORTEZA.OLMReader
                     if (this.m_bStopProcess)
                         break;
                     objAttchment = this.GetAttachment(objAttchID);
+                    if (m_evtAttachmentFound != null && objAttchment != null)
+                    {
+                        m_evtAttachmentFound(objAttchment);
+                        uintNoOfAttch++;
+                    }//** end of if
                 }
             }//** End of try
             catch (Exception exe)
@@ -231,7 +236,7 @@ namespace TORTEZA.OLMReader
                             p_objAppointment = new
                                 AppointmentItem();
                             CreateCalendarOnDemand(
-                                objFolderEntry, p_objAppointmentId, ref p_objAppointment, p_objGetParams.EnumMode);
+                                objFolderEntry, p_objAppointmentId, ref p_objAppointment, p_objGetParams != null ? p_objGetParams.EnumMode : Mode.CONVERSION);
                             if (p_objGetParams != null && p_objGetParams.ObjectFilter != null &&
                                 p_objGetParams.ObjectFilter.bIsCalFilter)
                             {
@@ -500,6 +505,7 @@ namespace TORTEZA.OLMReader
                     if (m_evtContactFound != null && p_objContact!=null)
                     {
                         m_evtContactFound(p_objContact);
+                        intNoOfContacts++;
                     }//** end of if
                 }//** end of foreach
             }//** End of try
@@ -737,7 +743,7 @@ namespace TORTEZA.OLMReader
                                         AppointmentID.GetAppointmentIDObject(strEntryId);
                                     objCalendar = new AppointmentItem();
                                     CreateCalendarOnDemand(objFolderEntry,
-                                        objCalId, ref objCalendar, p_objGetParams.EnumMode);
+                                        objCalId, ref objCalendar, p_objGetParams != null ? p_objGetParams.EnumMode : Mode.CONVERSION);
                                     objCalendar.Appointment_ID = objCalId;
                                     try
                                     {

@@ -71,7 +71,7 @@ namespace TORTEZA.OLMReader
                     strFolderPath = strFolderPath.Replace("/", "\\");
                 }
                 // Gives the form \\<mailbox>\<folder>\, for example "\\Box\notes\".
-                strFolderPath = @"\\" + m_objMailbox.m_strMailboxName + @"\" + message + @"\";
+                strFolderPath = @"\\" + m_objMailbox.m_strMailboxName + @"\" + strFolderPath + @"\";
                 p_oNote.FolderPath = strFolderPath;
                 strFolderPath = null;
                 try
@@ -200,7 +200,7 @@ namespace TORTEZA.OLMReader
                 {
                     strFolderPath = strFolderPath.Replace("/", "\\");
                 }
-                strFolderPath = @"\\" + m_objMailbox.m_strMailboxName + @"\" + message + @"\";
+                strFolderPath = @"\\" + m_objMailbox.m_strMailboxName + @"\" + strFolderPath + @"\";
 
                
 
@@ -385,7 +385,7 @@ namespace TORTEZA.OLMReader
                 {
                     strFolderPath = strFolderPath.Replace("/", "\\");
                 }
-                // Unlike the note path, the backslash form of the folder is used here. For example
+                // As in the note path, the backslash form of the folder is used here. For example
                 // "Local/Tasks" gives "\\Box\tasks\".
                 strFolderPath = @"\\" + m_objMailbox.m_strMailboxName + @"\" + strFolderPath + @"\";
 

@@ -161,6 +161,46 @@ namespace BrireNor.Tests
             Assert.StartsWith("Occurs every 2 weeks on Monday,Friday effective " + new DateTime(2026, 1, 5).ToShortDateString(), objAppointment.RecurrenceString);
         }
 
+        [Fact]
+        public void ItemsAskedForByIdAreRaisedAndCounted()
+        {
+            string strOlm = WriteOlm(
+                new Entry(ACCOUNT + "com.microsoft.__Attachments/a1", "first attachment"),
+                new Entry("Local/Address Book/Contacts.xml", "<contacts><contact><OPFContactCopyFirstName>Carl</OPFContactCopyFirstName></contact></contacts>"),
+                new Entry("Local/Calendar/Calendar.xml", "<appointments><appointment><OPFCalendarEventCopySummary>Meeting</OPFCalendarEventCopySummary></appointment></appointments>"),
+                new Entry(ACCOUNT + "com.microsoft.__Messages/Inbox/message_00001.xml", MailXml("One", ACCOUNT + "com.microsoft.__Attachments/a1", "report.txt"), true));
+            IReader2 objReader = Scan(strOlm, new GetParams());
+            AttachmentID objAttachmentId = m_objAttachments.Single().Attachment_ID;
+            ContactItem objContact = m_objItems.OfType<ContactItem>().Single();
+            AppointmentID objMeetingId = m_objItems.OfType<AppointmentItem>().Single().Appointment_ID;
+            m_objAttachments.Clear();
+            m_objItems.Clear();
+
+            Assert.Equal(1u, objReader.GetAttachmentsFromAttachmentIds(new[] { objAttachmentId }));
+            Assert.Equal("first attachment", Encoding.UTF8.GetString(m_objAttachments.Single().AsArray));
+            Assert.Equal(1u, objReader.GetContactList(new GetParams(), new[] { objContact.Contact_ID }));
+            // Without GetParams: the calendar by its id, and the folder's items through IReader.
+            Assert.Equal("Meeting", objReader.GetCalendar(null, objMeetingId).Subject);
+            m_objItems.Clear();
+            objReader.GetFolderItems(objMeetingId.m_objFolderID);
+            Assert.Equal("Meeting", ((AppointmentItem)m_objItems.Single()).Subject);
+        }
+
+        [Fact]
+        public void NoteOfANestedFolderHasABackslashPath()
+        {
+            string strOlm = WriteOlm(
+                new Entry("Local/Notes/Work/Notes.xml", "<notes><note><OPFNoteCopyTitle>Idea</OPFNoteCopyTitle></note></notes>"),
+                new Entry(ACCOUNT + "com.microsoft.__Messages/Inbox/message_00001.xml", MailXml("One", null, null), true));
+            IReader2 objReader = Scan(strOlm, new GetParams());
+            NoteItem objNote = (NoteItem)m_objItems.Single();
+            m_objItems.Clear();
+            objReader.GetFolderItems(new GetParams(), m_objFolders.Single(f => f.m_folderPath.EndsWith(@"\work\")).m_objFolderID);
+
+            Assert.Equal(@"\\test\notes\work\", objNote.FolderPath);
+            Assert.Equal(@"\\test\notes\work\", ((NoteItem)m_objItems.Single()).FolderPath);
+        }
+
         #region helpers
 
         /// <summary>
