@@ -308,6 +308,28 @@ namespace BrireNor.Tests
         }
 
         [Fact]
+        public void Stop_EndsARunOfSeveralFiles()
+        {
+            string systems = @"\Top of Personal Folders\lokay-m\MLOKAY (Non-Privileged)\Systems";
+            foreach (string name in new[] { "a.pst", "b.pst" })
+            {
+                File.Copy(Path.Combine(PstTestData, "enron.pst"), Path.Combine(m_Dir, name));
+                AddPstFileAndScan(Path.Combine(m_Dir, name));
+            }
+            // The user stops once the first attachment has been saved.
+            bool stopped = false;
+            ReaderManager readers = (ReaderManager)typeof(BatchOSTManager).GetField("m_objReaderManager", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(m_Manager);
+            foreach (TORTEZA.Reader.Reader2.IReader2 reader in readers.ReaderList.Values)
+                reader.eGetMail += mail => { if (!stopped && Files().Length > 0) { stopped = true; m_Manager.StopProcess(); } };
+            m_Form.rdoMergeSelectedFolders.Checked = true;
+
+            OnWorker(() => m_Manager.ExtractAttachmentStart(new ArrayList { "a.pst" + systems, "b.pst" + systems }, m_Manager.f_folderPath, new CheckItemType { bCkhMail = true }, new DataTable()));
+
+            Assert.NotEmpty(Files());
+            Assert.All(Files(), f => Assert.StartsWith("a/", f));
+        }
+
+        [Fact]
         public void TruncatedPst_GivesAnEmptyTree()
         {
             string pst = Path.Combine(m_Dir, "broken.pst");
@@ -386,17 +408,30 @@ namespace BrireNor.Tests
 
         [Theory]
         [InlineData(true, "a.pdf")]
-        [InlineData(false, "b.txt")]
+        [InlineData(false, "b.txt c.doc")]
         public void ExtensionFilter_IncludesOrExcludesTheListedTypes(bool p_Include, string p_Expected)
         {
+            // "doc" is part of the listed "docx" but is not listed itself.
             MessageClass.FileType = true;
-            MessageClass.filesExtensionString = "pdf,doc";
+            MessageClass.filesExtensionString = "pdf, docx";
             MessageClass.include = p_Include;
             MessageClass.exclude = !p_Include;
 
-            Extract(NewMail("Report", File_("a.pdf", 10), File_("b.txt", 10)));
+            Extract(NewMail("Report", File_("a.pdf", 10), File_("b.txt", 10), File_("c.doc", 10)));
 
-            Assert.Equal(new[] { "mail/Inbox/" + p_Expected }, Files());
+            Assert.Equal(p_Expected.Split(' ').Select(f => "mail/Inbox/" + f).ToArray(), Files());
+        }
+
+        [Fact]
+        public void FailedWrite_IsCountedAsFailedNotExported()
+        {
+            // A folder stands where the attachment's file would go.
+            Directory.CreateDirectory(Path.Combine(m_Dest, "mail", "Inbox", "a.pdf"));
+
+            Extract(NewMail("Report", File_("a.pdf", 10)));
+
+            Assert.Equal(0, m_Manager.m_objWriterManager.ExportAttachCnt);
+            Assert.Equal(1, m_Manager.m_objWriterManager.m_FailCnt);
         }
 
         [Fact]

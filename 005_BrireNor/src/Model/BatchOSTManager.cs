@@ -178,7 +178,7 @@ namespace BrireNor.Model
                     if (dicFileCnts.ContainsKey(dgvRow.Cells[1].Value.ToString()))
                     {
                         dicFileCnts[dgvRow.Cells[1].Value.ToString()] = dicFileCnts[dgvRow.Cells[1].Value.ToString()] + 1;
-                        fileTypeFileName[dgvRow.Cells[1].Value.ToString()] = fileTypeFileName[dgvRow.Cells[3].Value.ToString()] + 1.ToString();
+                        fileTypeFileName[dgvRow.Cells[1].Value.ToString()] = (fileTypeFileName.ContainsKey(dgvRow.Cells[1].Value.ToString()) ? fileTypeFileName[dgvRow.Cells[1].Value.ToString()] : string.Empty) + 1.ToString();
                     }
                     else
                     {
@@ -196,6 +196,7 @@ namespace BrireNor.Model
                     m_NamingConvention = p_NamingConvntn;
                     m_ConventionIndex = p_ConvntnIndex;
                     m_FileName = Path.GetFileName(m_SrcPath);
+                    m_FileNameReport = m_FileName;
                     string FileName = m_FileName;
                     m_GridViewFileCnt = m_GridViewFileCnt + 1;
                     int result = dicFileCnts[dgvRow.Cells[1].Value.ToString()];
@@ -1470,7 +1471,7 @@ namespace BrireNor.Model
             {
                 if (!p_rootName.Equals(mailboxName))
                 {
-                    m_objMainForm.Invoke(new updateTreeSubNoteView(updateViewSubnode));
+                    m_objMainForm.Invoke(new updateTreeSubNoteView(updateViewSubnode), p_rootName);
                 }
             }
             catch (Exception ex)
@@ -2152,7 +2153,7 @@ namespace BrireNor.Model
                 {
                     try
                     {
-                        result = m_objReader.StopProcess();
+                        result = m_objReaderManager.StopReaderProcess();
                         m_ISResult = result;
                         m_iPercentage = 100;
                         m_iPercentage = 0;
@@ -2647,10 +2648,11 @@ namespace BrireNor.Model
                     foreach (string filepath in filePath)
                     {
                         // A run that an earlier stop has flagged asks the current reader to stop
-                        // again before the next file.
+                        // again and reads no further file.
                         if (m_ISResult)
                         {
                             m_ISResult = m_objReader.StopProcess();
+                            break;
                         }
                         // fileCnt is static and counts files across this whole call. It is reset
                         // to 0 only after the loop.

@@ -585,8 +585,8 @@ namespace BrireNor.Model
         #region FileNameRenamedWithCounter
         /// <summary>
         /// Writes the data to the first free name among "name.ext", "name(1).ext", "name(2).ext"
-        /// and so on, and returns the path used. On an I/O error, the path tried last is returned
-        /// and nothing is written.
+        /// and so on, and returns the path used. An I/O error is logged and thrown on, so the
+        /// caller counts the attachment as failed.
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private string FileNameRenamedWithCounter(string attachPath, byte[] f_Data)
@@ -623,6 +623,7 @@ namespace BrireNor.Model
             catch (Exception ex)
             {
                 m_objLogFile.Error(CLASS_NAME + "->" + METHOD_NAME, ex);
+                throw;
             }
 
 
@@ -630,9 +631,9 @@ namespace BrireNor.Model
         }
 
         /// <summary>
-        /// Returns true when the destination drive has more than 271360 bytes free. Otherwise it
-        /// prompts again and again until space is freed (Yes) or the user cancels (No). A cancel
-        /// sets the global disk-full flag.
+        /// Returns true when the destination drive has more than 271360 bytes free, or when its
+        /// drive can't be told. Otherwise it prompts again and again until space is freed (Yes)
+        /// or the user cancels (No). A cancel sets the global disk-full flag.
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private bool checkForDriveFull()
@@ -641,8 +642,8 @@ namespace BrireNor.Model
             try
             {
                 // The first three characters are taken as the drive root, for example "D:\". A UNC
-                // or relative destination does not fit this and ends in the catch, which returns
-                // false.
+                // or relative destination does not fit this and ends in the catch, which lets the
+                // save go on.
                 string Drivenam = destinationPath.Substring(0, 3);
 
                 DriveInfo dInfo = new DriveInfo(Drivenam);
@@ -673,7 +674,7 @@ namespace BrireNor.Model
             }
             catch (Exception ex)
             {
-
+                FileSaveCont = true;
             }
             return FileSaveCont;
         }
@@ -792,9 +793,9 @@ namespace BrireNor.Model
                 {
 
                     string ext = varAttachment.Extension.Replace('.', ' ').Trim();
-                    // This is a substring check against the whole list string, not an exact token
-                    // match. For example, "doc" matches a list holding "docx".
-                    if (!string.IsNullOrEmpty(MessageClass.filesExtensionString) && MessageClass.filesExtensionString.ToLower().Contains(ext.ToLower()))
+                    // The list is matched by whole entries, so "doc" does not match a list holding
+                    // "docx"; spaces and dots in the list are ignored.
+                    if (!string.IsNullOrEmpty(MessageClass.filesExtensionString) && ("," + MessageClass.filesExtensionString.ToLower().Replace(" ", "").Replace(".", "") + ",").Contains("," + ext.ToLower() + ","))
                     {
                         result = true;
                     }
@@ -809,7 +810,7 @@ namespace BrireNor.Model
                     string ext = varAttachment.Extension.Replace('.', ' ').Trim();
                     // If both modes are on, either one can set the skip flag; neither one clears
                     // it.
-                    if (!string.IsNullOrEmpty(MessageClass.filesExtensionString) && !MessageClass.filesExtensionString.ToLower().Contains(ext.ToLower()))
+                    if (!string.IsNullOrEmpty(MessageClass.filesExtensionString) && !("," + MessageClass.filesExtensionString.ToLower().Replace(" ", "").Replace(".", "") + ",").Contains("," + ext.ToLower() + ","))
                     {
                         result = true;
                     }

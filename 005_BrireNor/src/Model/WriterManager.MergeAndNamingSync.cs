@@ -245,12 +245,13 @@ namespace BrireNor.Model
             {
                 m_objLogFile.Error(" RedemptionLibrary class -> mergecontactItems() : " + ex.Message);
                 m_objLogFile.Error("StackTrace:" + ex.StackTrace);
-                // On a disk-full error the user is asked to free space. Both answers carry on the
-                // same way, and the method returns false.
+                // On a disk-full error the user is asked to free space. No marks the disk full, so
+                // the run saves nothing more; either way the method returns false.
                 if (ex.Message.Contains("STG_E_MEDIUMFULL") || ex.Message.Contains("MAPI_E_NOT_ENOUGH_DISK"))
                 {
                     if (SysUtil.ShowAlert(MessageClass.strAppTitle, "Please free up drive space and click YES to continue or NO to cancel.", Choice.YesNo, IconType.Exclamation) == DialogResult.No)
                     {
+                        MessageClass.isDiskFull = true;
                     }
                 }
                 return false;
@@ -378,6 +379,7 @@ namespace BrireNor.Model
                 {
                     if (SysUtil.ShowAlert(MessageClass.strAppTitle, "Please free up drive space and click YES to continue or NO to cancel.", Choice.YesNo, IconType.Exclamation) == DialogResult.No)
                     {
+                        MessageClass.isDiskFull = true;
                     }
                 }
                 return false;

@@ -920,6 +920,7 @@ namespace BrireNor.Model {
                                           "Please free up drive space and click YES to continue or NO to cancel.",
                                           Choice.YesNo, IconType.Warning) == DialogResult.No)
                     {
+                        MessageClass.isDiskFull = true;
                     }
                 }
             }
