@@ -966,9 +966,8 @@ namespace BrireNor.Model
                 TORTEZA.Writer.CreateParams objCreateParam = new TORTEZA.Writer.CreateParams();
 
                 finalFileName = targetLocation + fileNameToUse + ".pdf";
-                // Only one collision is handled: if "(1)" also exists, the same name is used
-                // anyway. The local counter always starts at 1.
-                if (File.Exists(finalFileName))
+                // The "(n)" suffix goes up until a name is free: "a(1).pdf", then "a(2).pdf".
+                while (File.Exists(finalFileName))
                 {
                     finalFileName = targetLocation + fileNameToUse + "(" + counter.ToString()+")" + ".pdf";
                     counter++;
@@ -1187,6 +1186,12 @@ namespace BrireNor.Model
                         {
                             m_objBatchOSTManager.StopProcess();
                         }
+                    }
+                    else
+                    {
+                        // Any other failure leaves the mail unsaved: it is logged and not counted.
+                        m_iMailCount--;
+                        m_objLogFile.Error(CLASS_NAME + " ->" + CLASS_METHOD, ex);
                     }
                 }
                 #endregion copying to destination
